@@ -1,0 +1,9 @@
+namespace GoogleMobileAds.Api {
+    /// <summary>
+    /// The app implements this to handle purchases itself.
+    /// </summary>
+    public interface ICustomInAppPurchaseProcessor
+    {
+        void ProcessInAppPurchase(ICustomInAppPurchase purchase);
+    }
+}

@@ -1,0 +1,4 @@
+public class SoundInstanceFactory : Factory<SoundInstance>
+{
+    
+}
