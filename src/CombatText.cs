@@ -43,3 +43,48 @@ public interface IUnitData {
     int HpRecoveryPoint { get; }
     int HpRecoveryPercent { get; }
 }
+
+/// <summary>
+/// A floating combat number over one side; it shows for a short time, coloured by its type.
+/// </summary>
+public class CombatText : MonoBehaviour
+{
+    private static float showTime = 0.8f;
+
+    [SerializeField]
+    private UnityEngine.UI.Text text;
+
+    public void SetText(string text, CombatTextType type = CombatTextType.Normal)
+    {
+        this.text.text = text;
+        this.text.color = GetColor(type);
+        this.gameObject.SetActive(true);
+        StopAllCoroutines();
+        StartCoroutine(Hide());
+    }
+
+    private System.Collections.IEnumerator Hide()
+    {
+        yield return Utils.Yielder.GetTimeYielder(showTime);
+        this.gameObject.SetActive(false);
+    }
+
+    private static Color GetColor(CombatTextType type)
+    {
+        switch (type)
+        {
+            case CombatTextType.Damage:
+                return Color.red;
+            case CombatTextType.Critical:
+                return Color.yellow;
+            case CombatTextType.HPRegen:
+                return Color.green;
+            case CombatTextType.Missed:
+            case CombatTextType.Block:
+            case CombatTextType.Reduce:
+                return Color.gray;
+            default:
+                return Color.white;
+        }
+    }
+}

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SU;
 
 public class ConnectAPI : MonoBehaviour
 {
@@ -302,7 +301,7 @@ public class ConnectAPI : MonoBehaviour
 
     class API
     {
-        public static readonly string CHECK_AVAIL = "http://203.0.113.10/grindingquest/services/api/ping.php";
-        public static readonly string CONNECTION = "http://203.0.113.10/grindingquest/connection.php";
+        public static readonly string CHECK_AVAIL = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://203.0.113.10") + "/grindingquest/services/api/ping.php";
+        public static readonly string CONNECTION = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://203.0.113.10") + "/grindingquest/connection.php";
     }
 }

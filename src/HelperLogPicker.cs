@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using SU;
 
 public class HelperLogPicker : MonoBehaviour, IPointerDownHandler
 {

@@ -1,4 +1,3 @@
-using SU;
 using UnityEngine;
 
 public class HelperSystem : SU_SingletonSystem<HelperSystem>

@@ -32,3 +32,21 @@ public class HelperYield
         return yieldDict[second]; 
     }
 }
+
+namespace Utils
+{
+    public static class Yielder
+    {
+        private static readonly HelperYield helper = new HelperYield();
+
+        public static WaitForEndOfFrame waitForEndOfFrame
+        {
+            get { return helper.waitForEndOfFrame; }
+        }
+
+        public static WaitForSeconds GetTimeYielder(float second)
+        {
+            return helper.GetTimeYielder(second);
+        }
+    }
+}

@@ -33,15 +33,13 @@ public class MMRUnitAdditionInfo : MonoBehaviour
         {
             return;
         }
-        else if (unit.IsLockExternalInfo)
-        {
-            // A dead unit is also locked, so this branch catches it first and the win message
-            // below is never reached.
-            content.text = Statement.UNLOCK_MORE_INFORMATION;
-        }
         else if(unit.IsDead)
         {
             content.text = Statement.WIN_CHOOSE_ANOTHER;
+        }
+        else if (unit.IsLockExternalInfo)
+        {
+            content.text = Statement.UNLOCK_MORE_INFORMATION;
         }
         else
         {

@@ -1,4 +1,3 @@
-using SU;
 using UnityEngine;
 
 public class NetworkSystem : SU_SingletonSystem<NetworkSystem>

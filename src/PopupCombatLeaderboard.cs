@@ -1,4 +1,4 @@
-using NetworkSystem;
+using static NetworkSystem;
 using UnityEngine;
 
 public class PopupCombatLeaderboard : sPopup
@@ -17,7 +17,7 @@ public class PopupCombatLeaderboard : sPopup
     {
         // Hash key is "level|serialized inventory", e.g. "12|..." for a level 12 hero; any level
         // or inventory change forces a re-upload.
-        string hash = string.Format( "{0}|{1}", GameSystem.gameData.level, InventorySerializer.SerializeInventory( GameSystem.gameData.Inventory ) );
+        string hash = string.Format( "{0}|{1}", GameSystem.gameData.level, NetworkSystem.InventorySerializer.SerializeInventory( GameSystem.gameData.Inventory ) );
 
         if ( UserData.connectData.CompareHash( hash ) )
         {

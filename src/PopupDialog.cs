@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-public delegate void OnAction();
 
 public class PopupDialog : sPopup
 {

@@ -1,5 +1,4 @@
 using System.Text;
-using Luna;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Text;
-using Luna;
-using Luna.Utils;
+using Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

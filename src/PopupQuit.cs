@@ -1,4 +1,3 @@
-using Luna;
 using UnityEngine;
 
 /// <summary>

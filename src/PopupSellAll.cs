@@ -1,4 +1,3 @@
-using Luna;
 
 public class PopupSellAll : sPopup
 {

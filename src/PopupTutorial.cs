@@ -1,4 +1,3 @@
-using Luna;
 using UnityEngine;
 
 public class PopupTutorial : sPopup

@@ -1,4 +1,3 @@
-using SU;
 
 public class ProfileSystem : SU_SingletonSystem<ProfileSystem>
 {

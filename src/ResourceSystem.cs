@@ -1,5 +1,4 @@
 using UnityEngine;
-using SU;
 
 public class ResourceSystem : SU_SingletonSystem<ResourceSystem>
 {

@@ -57,7 +57,7 @@ public class SoundInstance : FactoryInstance
 
     IEnumerator Wait(float length)
     {
-        yield return SU.Utils.Yielder.GetTimeYielder(length);
+        yield return Utils.Yielder.GetTimeYielder(length);
         this.gameObject.SetActive(false);
     }
 

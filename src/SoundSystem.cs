@@ -1,5 +1,4 @@
 using UnityEngine;
-using SU;
 using System.Collections.Generic;
 
 public class SoundSystem : SU_SingletonSystem<SoundSystem>

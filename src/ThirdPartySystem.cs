@@ -1,5 +1,4 @@
 using UnityEngine;
-using SU;
 
 public class ThirdPartySystem : SU_SingletonSystem<ThirdPartySystem>
 {

@@ -127,9 +127,8 @@ public class UIInventoryTabItem : sTab, InventoryFunc, IFilterCallback
 			maxPage = filterList.Count / ITEM_PER_PAGE + 1;
 		}
 
-		// Reset only when the page is two or more past the last one; landing just past it shows an
-		// empty page.
-		if (currentPage >= maxPage + 1)
+		// Reset when the page is past the last one.
+		if (currentPage >= maxPage)
 		{
 			currentPage = 0;
 			UpdatePageIndexUI();

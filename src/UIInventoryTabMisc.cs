@@ -110,7 +110,7 @@ public class UIInventoryTabMisc : sTab, InventoryFunc
 			maxPage = filterList.Count / ITEM_PER_PAGE + 1;
 		}
 
-		if (currentPage >= maxPage + 1)
+		if (currentPage >= maxPage)
 		{
 			currentPage = 0;
 			UpdatePageIndexUI();

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine.EventSystems;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
 /// <summary>
@@ -333,7 +332,7 @@ public class UISystem : SU_SingletonSystem<UISystem>
     }
     public static void PopupCloseCallback(sPopup popup)
     {
-
+        Instance._PopupCloseCallback(popup);
     }
     private void _PopupCloseCallback(sPopup popup)
     {

@@ -115,8 +115,7 @@ public class UnitCombatElement : UnitData
     }
 
     /// <summary>
-    /// A hit that defense and reduction bring to zero or below deals -1, which heals the defender
-    /// by 1 and shows "-1". reduceDamage is the amount absorbed by DamageReducePoint.
+    /// A hit that lands deals at least 1. reduceDamage is the amount absorbed by DamageReducePoint.
     /// </summary>
     public void ProcessAttack(UnitCombatElement unit, out int damage, out bool isCritical, out int reduceDamage)
     {
@@ -130,7 +129,7 @@ public class UnitCombatElement : UnitData
         damage = Calculator.CalculateDamage(damage, unit.Defense);
         reduceDamage = damage;
         damage = damage - unit.DamageReducePoint;
-        damage = damage <= 0 ? -1 : damage;
+        damage = damage <= 0 ? 1 : damage;
         reduceDamage = reduceDamage - damage;
     }
 

@@ -1,3 +1,4 @@
+// Stands in for the Google Mobile Ads plug-in's AdPosition (moved here from src/ so BannerView can take it).
 namespace GoogleMobileAds.Api {
     /// <summary>
     /// Explicit values keep each position's number stable if members are reordered.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-public class VungleAds : BaseThirdParty
+public class VideoAds : BaseThirdParty
 {
 	[SerializeField]
 	private string androidId;

@@ -1,0 +1,4 @@
+public class AdventureMapSelectUIFactory : Factory<AdventureMapSelectUI>
+{
+    
+}

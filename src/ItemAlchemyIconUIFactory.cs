@@ -1,0 +1,4 @@
+public class ItemAlchemyIconUIFactory : Factory<ItemAlchemyIconUI>
+{
+    
+}

@@ -1,0 +1,4 @@
+public class ItemEquipmentUIFactory : Factory<ItemEquipmentUI>
+{
+    
+}

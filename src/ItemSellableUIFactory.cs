@@ -1,0 +1,4 @@
+public class ItemSellableUIFactory : Factory<ItemSellableUI>
+{
+    
+}

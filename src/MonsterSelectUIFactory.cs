@@ -1,0 +1,4 @@
+public class MonsterSelectUIFactory : Factory<MonsterSelectUI>
+{
+    
+}

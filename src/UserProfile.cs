@@ -1,0 +1,7 @@
+/// <summary>
+/// Base of every saved profile.
+/// </summary>
+[System.Serializable]
+public class UserProfile
+{
+}

@@ -1,0 +1,8 @@
+// Stands in for the Google Mobile Ads plug-in's AdSize (only the standard banner size).
+namespace GoogleMobileAds.Api
+{
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+}

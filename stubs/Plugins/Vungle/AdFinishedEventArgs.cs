@@ -1,0 +1,4 @@
+// Stands in for the Vungle plug-in's AdFinishedEventArgs.
+public class AdFinishedEventArgs
+{
+}

@@ -1,0 +1,47 @@
+// Stand-in for UnityEngine.WWW and WWWForm: a real, synchronous HTTP GET or form POST made at construction.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+    }
+
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        public string url { get; }
+        public string text { get; private set; } = "";
+        public byte[] bytes { get; private set; } = new byte[0];
+        public string error { get; private set; }
+        public bool isDone { get; private set; }
+        public float progress => isDone ? 1f : 0f;
+        public override bool keepWaiting => !isDone;
+
+        public WWW(string url) : this(url, (WWWForm)null) { }
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            try
+            {
+                using (var r = form == null ? http.GetAsync(url).GetAwaiter().GetResult()
+                    : http.PostAsync(url, new FormUrlEncodedContent(form.fields)).GetAwaiter().GetResult())
+                {
+                    bytes = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                    text = Encoding.UTF8.GetString(bytes);
+                    if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
+            isDone = true;
+        }
+
+        public void Dispose() { }
+    }
+}
