@@ -131,8 +131,8 @@ public class UIInventoryTabItem : sTab, InventoryFunc, IFilterCallback
 		if (currentPage >= maxPage)
 		{
 			currentPage = 0;
-			UpdatePageIndexUI();
 		}
+		UpdatePageIndexUI();
 
 		LoadItems();
 	}

@@ -113,8 +113,8 @@ public class UIInventoryTabMisc : sTab, InventoryFunc
 		if (currentPage >= maxPage)
 		{
 			currentPage = 0;
-			UpdatePageIndexUI();
 		}
+		UpdatePageIndexUI();
 
 		LoadItems();
 	}

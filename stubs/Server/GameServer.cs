@@ -12,7 +12,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 
-public static class Program
+public static class GameServer
 {
     // Opponents per answer: one for each MMRBattleUnitUI slot of TabForgottenTowerMMRBattle.
     public const int Slots = 5;
