@@ -49,6 +49,8 @@ public partial class Host
     public void Teardown()
     {
         Engine.Reset();
+        shared.Clear();
+        prefabs.Clear();
         SystemGenerator.isInitSystem = false;
         Vungle.Reset();
         GoogleMobileAds.Api.InterstitialAd.shownCount = 0;

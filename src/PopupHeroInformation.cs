@@ -104,7 +104,7 @@ public class PopupHeroInformation : sPopup
 	private void BuildDefensiveStat(HeroData hero, GameInventory inventory)
 	{
 		builder.Length = 0;
-		int hp = hero.Hp + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.HitPointPerStrength + (float)inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.HitPointPerEndurance + (float)inventory.GetStat(ItemStat.ATTRIBUTE_VITALITY) * HeroConst.HitPointPerEndurance);
+		int hp = hero.Hp + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.HitPointPerStrength + (float)inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.HitPointPerEndurance + (float)inventory.GetStat(ItemStat.ATTRIBUTE_VITALITY) * HeroConst.HitPointPerVitality);
 		// The green bonus is the flat item points plus the per-mille share of the hp base computed
 		// on the line above.
 		int num2 = (int)((float)inventory.GetStat(ItemStat.HITPOINT_POINT) + (float)hp * ((float)inventory.GetStat(ItemStat.HITPOINT_PERCENT) * 1f / 1000f));

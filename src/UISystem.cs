@@ -279,6 +279,11 @@ public class UISystem : SU_SingletonSystem<UISystem>
         {
             if (typeof(T).Equals(this.popups[i].GetType()) && this.popups[i].isOpened)
             {
+                // Its place in the stack goes too, so closing a later popup does not show it again.
+                int index = i;
+                popupContinueList.RemoveAll(x => x == index);
+                if (currentPopup == this.popups[i])
+                    currentPopup = popupContinueList.Count > 0 ? this.popups[popupContinueList[popupContinueList.Count - 1]] : null;
                 this.popups[i].ForceClose();
             }
         }
@@ -305,7 +310,7 @@ public class UISystem : SU_SingletonSystem<UISystem>
             if (indexShow != 0)
             {
                 int indexStackPop = popupContinueList.IndexOf(indexShow);
-                for (int i = indexStackPop; i < popupContinueList.Count; i--, i++)
+                for (int i = indexStackPop; i >= 0 && i < popupContinueList.Count; i--, i++)
                 {
                     popupContinueList.RemoveAt(i);
                 }

@@ -11,4 +11,23 @@ public class StartTests
         Assert.Contains("ShareContent/levelText: 1", screen);
         Assert.DoesNotContain("error:", screen);
     }
+
+    [Fact]
+    public void IntroRefusesInputWhileLoadingAndWhatsNewLeadsToTheMainMenu()
+    {
+        using var scene = new TestScene();
+        var screen = scene.Run("wait 2.5", "show", "press PanelIntro.OpenWhatNewPanel");
+        Assert.Contains("loadingText: Loading Monsters...", screen);
+        Assert.Contains("input refused", screen);
+
+        screen = scene.Run("wait 6", "press PanelIntro.OpenWhatNewPanel", "wait 2.5", "show");
+        Assert.Contains("panel: PanelWhatNew", screen);
+        Assert.Contains("ShareContent/title: What's New?", screen);
+        screen = scene.Run("press PanelWhatNew.OpenMainmenu", "wait 2.5", "show");
+        Assert.Contains("panel: PanelMain\npopups: PopupTutorial\n", screen);
+        Assert.Contains("ShareContent/title: Main Menu", screen);
+        Assert.Contains("ShareContent/goldText: 0", screen);
+        Assert.Contains("ShareContent/expText: 0.00%", screen);
+        Assert.DoesNotContain("error:", screen);
+    }
 }

@@ -14,6 +14,8 @@ public sealed class TestScene : IDisposable
     readonly string prefs;
     public readonly Host host = new Host();
 
+    static TestScene() { }
+
     public TestScene(string prefsPath = null, int seed = 1)
     {
         prefs = prefsPath ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
