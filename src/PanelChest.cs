@@ -78,8 +78,7 @@ public class PanelChest : sPanel
     }
 
     /// <summary>
-    /// Runs every frame so the gem chest countdown stays current; 125 seconds shows as 2:5, because
-    /// the seconds are not zero-padded.
+    /// Runs every frame so the gem chest countdown stays current; 125 seconds shows as 2:05.
     /// </summary>
     private void Update()
     {
@@ -90,7 +89,7 @@ public class PanelChest : sPanel
         }
         else
         {
-            gemChestTimeRequire.text = string.Format("Avaiable in {0}:{1}", sp.gemChestCurrentSecond / 60, sp.gemChestCurrentSecond % 60);
+            gemChestTimeRequire.text = string.Format("Avaiable in {0}:{1:00}", sp.gemChestCurrentSecond / 60, sp.gemChestCurrentSecond % 60);
         }
     }
 

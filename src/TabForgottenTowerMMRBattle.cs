@@ -99,7 +99,7 @@ public class TabForgottenTowerMMRBattle : sTab
 
     public void UnlockCurrentHeroUI()
     {
-        if (this.selectedUI != null && this.selectedUI.IsLockExternalInfo)
+        if (this.selectedUI != null && !this.selectedUI.IsDead && this.selectedUI.IsLockExternalInfo)
         {
             if (GameSystem.gameData.gem >= 5)
             {
@@ -147,7 +147,7 @@ public class TabForgottenTowerMMRBattle : sTab
     }
 
     public void BackToInfo() {
-        UISystem.GetPanel<PanelForgottenTower>().OpenTab(1);
+        UISystem.GetPanel<PanelForgottenTower>().OpenTab(0);
     }
     #endregion
 

@@ -24,11 +24,7 @@ public class sPanel : MonoBehaviour
     public virtual void OnPostOpen()
     {
     }
-    /// <summary>
-    /// Panels that do not say otherwise go back to the main menu.
-    /// </summary>
     public virtual void OnPhysicBackButtonDown()
     {
-        UISystem.OpenPanel<PanelMain>();
     }
 }

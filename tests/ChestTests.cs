@@ -95,12 +95,14 @@ public class ChestTests
 
         // 120 s of cooldown, shown as minutes:seconds.
         screen = scene.Run("press PopupChestInfo.Close", "wait 0.5", "show");
-        Assert.Contains("PanelChest/gemChestTimeRequire: Avaiable in 1:", screen);
+        Assert.Matches(@"PanelChest/gemChestTimeRequire: Avaiable in 1:5\d\n", screen);
         screen = scene.Run("press PanelChest.OpenChest 2", "wait 0.5", "show");
         Assert.Contains("ChestInfoUIGem/preOpenObj/chestRemaining: <color=red>50</color>", screen);
         Assert.Contains("nothing happens", scene.Run("press ChestInfoUIGem.Buy"));
 
-        screen = scene.Run("press PopupChestInfo.Close", "wait 120", "show");
+        // Seconds take two digits.
+        Assert.Matches(@"PanelChest/gemChestTimeRequire: Avaiable in 1:0\d\n", scene.Run("press PopupChestInfo.Close", "wait 50", "show"));
+        screen = scene.Run("wait 70", "show");
         Assert.Contains("PanelChest/gemChestTimeRequire: Available", screen);
         screen = scene.Run("press PanelChest.OpenChest 2", "wait 0.5", "press ChestInfoUIGem.Buy", "wait 4", "show");
         Assert.Contains("ShareContent/gemText: 400", screen);

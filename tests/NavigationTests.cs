@@ -14,14 +14,16 @@ public class NavigationTests
     {
         using var scene = new TestScene();
         scene.ToMainMenu();
-        foreach (var (method, panel) in new[] { ("OpenAdventure", "PanelAdventure"), ("OpenShop", "PanelShop"),
-            ("OpenInstanceMap", "PanelInstance"), ("OpenAlchemy", "PanelAlchemy"), ("OpenChest", "PanelChest"),
-            ("OpenForgottenTower", "PanelForgottenTower") })
+        foreach (var (method, panel, back) in new[] { ("OpenAdventure", "PanelAdventure", true), ("OpenShop", "PanelShop", true),
+            ("OpenInstanceMap", "PanelInstance", true), ("OpenAlchemy", "PanelAlchemy", true), ("OpenChest", "PanelChest", false),
+            ("OpenForgottenTower", "PanelForgottenTower", false) })
         {
-            // The back key closes the tutorial popup first, then leaves the panel.
+            // The back key closes the tutorial popup first, then leaves a panel that has its own back.
             if (Open(scene, "press PanelMain." + method, panel).Contains("popups: PopupTutorial"))
                 Assert.Contains("panel: " + panel + "\npopups: \n", scene.Run("key escape", "wait 0.5", "show"));
-            Open(scene, "key escape", "PanelMain");
+            if (!back)
+                Open(scene, "key escape", panel);
+            Open(scene, back ? "key escape" : "press ShareContent.ButtonTabMenu", "PanelMain");
         }
 
         foreach (var (method, panel) in new[] { ("ButtonTabEquipment", "PanelEquipment"), ("ButtonTabInventory", "PanelInventory"),

@@ -4,7 +4,10 @@ public class StartTests
     public void IntroEndsOnTapToContinueAndOpensTheMainMenu()
     {
         using var scene = new TestScene();
-        Assert.Contains("Tap to continue...", scene.Run("wait 8", "show"));
+        // The back key during the intro (input off) must not skip it.
+        var intro = scene.Run("wait 2.5", "key escape", "wait 5.5", "show");
+        Assert.Contains("panel: PanelIntro", intro);
+        Assert.Contains("Tap to continue...", intro);
         var screen = scene.Run("press PanelIntro.OpenMainMenu", "wait 3", "show");
         Assert.Contains("panel: PanelMain", screen);
         Assert.Contains("ShareContent/gemText: 500", screen);

@@ -102,6 +102,10 @@ public class TowerTests
         // Issue 6.2: a beaten opponent is also locked; the win line must still be reached.
         var marked = scene.Run("press PopupCombatResult.CloseAll", "wait 1", "show");
         Assert.Contains("unitInfo/content: Goodjob ! Choose another opponent !", marked);
+        // The beaten opponent stays selected; unlocking it asks nothing and takes no gems.
+        marked += scene.Run("press TabForgottenTowerMMRBattle.UnlockCurrentHeroUI", "wait 0.5", "show");
+        Assert.DoesNotContain("PopupDialog/header: Unlock Information", marked);
+        Assert.Contains("gemText: 495", marked);
         var again = scene.Run("press MMRBattleUnitUI#0.ToggleClick", "press TabForgottenTowerMMRBattle.Battle", "wait 1", "show");
         Assert.DoesNotContain("popupRoot/PopupCombat/", again);
 
@@ -110,7 +114,7 @@ public class TowerTests
         Assert.Contains("PopupDialog/header: Not enough Gems", poor);
         Assert.Matches("popups: .*PopupFreeGems", scene.Run("press PopupDialog.OptDialog_OK", "wait 1", "show"));
 
-        var stats = scene.Run("press PanelForgottenTower.OpenTab 0", "wait 2.5", "show");
+        var stats = scene.Run("press TabForgottenTowerMMRBattle.BackToInfo", "wait 2.5", "show");
         Assert.Contains("battleStatText: Total: 1 | Win: 1 | Lose: 0 | WR: 100.00%", stats);
         Assert.Contains("mmrStatText: Point: " + gain + " |", stats);
         Assert.DoesNotContain("error:", list + revealed + unlocked + fight + result + marked + again + poor + stats);
