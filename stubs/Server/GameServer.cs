@@ -15,7 +15,7 @@ using System.Web;
 public static class GameServer
 {
     // Opponents per answer: one for each MMRBattleUnitUI slot of TabForgottenTowerMMRBattle.
-    public const int Slots = 5;
+    const int Slots = 5;
     const int REGISTER_USER_EXIST = 1002, REGISTER_SUCCESS = 1003, REGISTER_FAILED = 1004, LOGIN_SUCCESS = 1005,
         LOGIN_FAIL = 1006, EXECUTE_SUCCESS = 1007, EXECUTE_FAIL = 1008, REFUSE_ACTION = 1009;
 

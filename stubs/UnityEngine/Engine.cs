@@ -54,7 +54,6 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray())
                 if (!c.done && c.wait is WaitForEndOfFrame && c.eofFrame <= frameCount) Step(c);
             inFrame = false; endPhase = false;
-            foreach (var d in delayedDestroy.Where(d => Time.t + 1e-5 >= d.at).ToList()) { delayedDestroy.Remove(d); QueueDestroy(d.obj); }
             FlushDestroy();
             Time.Advance();
             Input.EndFrame();
@@ -69,7 +68,7 @@ namespace UnityEngine
                 FlushDestroy();
                 objects.RemoveAll(g => g.destroyed);
             }
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); delayedDestroy.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear();
             Resources.Clear();
             errors.Clear();
             quitRequested = false;
@@ -132,11 +131,9 @@ namespace UnityEngine
         }
 
         // ---- destruction
-        static readonly List<(Object obj, double at)> delayedDestroy = new List<(Object, double)>();
-        internal static void QueueDestroy(Object o, float delay = 0f)
+        internal static void QueueDestroy(Object o)
         {
-            if (delay > 0f) delayedDestroy.Add((o, Time.t + delay));
-            else if (!pendingDestroy.Contains(o)) pendingDestroy.Add(o);
+            if (!pendingDestroy.Contains(o)) pendingDestroy.Add(o);
         }
 
         static void FlushDestroy()
@@ -192,7 +189,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -247,7 +244,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double resumeAt;
@@ -265,9 +261,5 @@ namespace UnityEngine
     {
         public abstract bool keepWaiting { get; }
     }
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-    }
+    public class AsyncOperation : YieldInstruction { }
 }

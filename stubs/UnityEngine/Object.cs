@@ -31,31 +31,18 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => id;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var o = (T)Clone(original, parent, false);
-            var t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t != null) { t.position = position; t.localRotation = rotation; }
-            return o;
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
 
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj); }
-        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type) => Engine.SceneObjects().Where(g => g.activeInHierarchy)
             .SelectMany(g => type.IsInstanceOfType(g) ? new Object[] { g } : g.comps.Where(type.IsInstanceOfType).Cast<Object>()).ToArray();
 
         // ---- cloning like Unity: new instances, serialized fields copied, references inside the hierarchy remapped
-        static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        static Object Clone(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -75,7 +62,6 @@ namespace UnityEngine
                 foreach (var kv in map.ToList())
                     if (kv.Key is Component sc) Ser.CopyFields(sc, kv.Value, map, 0);
                 root.name = src.name + "(Clone)";
-                if (parent != null) root.transform.SetParent(parent, worldPositionStays);
             }
             finally { Engine.hold--; }
             Engine.Refresh(root);
@@ -84,10 +70,9 @@ namespace UnityEngine
 
         static GameObject CloneGo(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name);
             go.activeSelfFlag = src.activeSelfFlag;
             var st = src.transform;
-            if (st.GetType() != typeof(Transform)) go.AddComponent(st.GetType());
             var t = go.transform;
             t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
             map[src] = go; map[st] = t;

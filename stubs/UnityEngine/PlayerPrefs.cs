@@ -22,8 +22,7 @@ namespace UnityEngine
                 data = new Dictionary<string, object>();
                 if (File.Exists(path))
                     foreach (var p in JObject.Parse(File.ReadAllText(path)).Properties())
-                        data[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value
-                            : p.Value.Type == JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
+                        data[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value : (object)(string)p.Value;
                 return data;
             }
         }
@@ -31,14 +30,9 @@ namespace UnityEngine
 
         static void Set(string key, object value) { D[key] = value; Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
-        public static void DeleteAll() { D.Clear(); Save(); }
 
         public static void Save()
         {

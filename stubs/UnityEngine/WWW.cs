@@ -16,30 +16,23 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        public string url { get; }
         public string text { get; private set; } = "";
-        public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
-        public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
-        public override bool keepWaiting => !isDone;
+        public override bool keepWaiting => false;
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             try
             {
                 using (var r = form == null ? http.GetAsync(url).GetAwaiter().GetResult()
                     : http.PostAsync(url, new FormUrlEncodedContent(form.fields)).GetAwaiter().GetResult())
                 {
-                    bytes = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    text = Encoding.UTF8.GetString(bytes);
+                    text = Encoding.UTF8.GetString(r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
                     if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
             }
             catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
-            isDone = true;
         }
 
         public void Dispose() { }

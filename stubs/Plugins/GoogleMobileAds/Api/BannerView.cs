@@ -30,10 +30,5 @@ namespace GoogleMobileAds.Api
         {
             isShowing = false;
         }
-
-        public void Destroy()
-        {
-            isShowing = false;
-        }
     }
 }
