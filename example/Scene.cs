@@ -23,7 +23,6 @@ public partial class Host
         typeof(PanelInstance), typeof(PanelAlchemy), typeof(PanelChest), typeof(PanelEquipment), typeof(PanelInventory),
         typeof(PanelShop), typeof(PanelSkills), typeof(PanelForgottenTower) };
 
-    // PopupCombat first: closing the popup at index 0 leaves UISystem's stack alone, and CloseAll clears it right after.
     static readonly Type[] Popups = { typeof(PopupCombat), typeof(PopupCombatResult), typeof(PopupAds), typeof(PopupRate),
         typeof(PopupQuit), typeof(PopupTutorial), typeof(PopupDialog), typeof(PopupLoading), typeof(PopupFreeGems),
         typeof(PopupSellAll), typeof(PopupChestInfo), typeof(PopupConfigFiltering), typeof(PopupInventoryItemInfo),

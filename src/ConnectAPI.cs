@@ -301,7 +301,7 @@ public class ConnectAPI : MonoBehaviour
 
     class API
     {
-        public static readonly string CHECK_AVAIL = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://203.0.113.10") + "/grindingquest/services/api/ping.php";
-        public static readonly string CONNECTION = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://203.0.113.10") + "/grindingquest/connection.php";
+        public static readonly string CHECK_AVAIL = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "https://203.0.113.10") + "/grindingquest/services/api/ping.php";
+        public static readonly string CONNECTION = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "https://203.0.113.10") + "/grindingquest/connection.php";
     }
 }

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Wraps the local profile's values and raises change events; setters throw if no handler is
-/// subscribed.
+/// Wraps the local profile's values and raises change events.
 /// </summary>
 public class GameData{
 	public event OnValueChanged onGoldChanged;
@@ -22,7 +21,7 @@ public class GameData{
 		get{ return ProfileSystem.localProfile.Profile.Gold; }
 		set{ 
 			ProfileSystem.localProfile.Profile.Gold = value;
-			onGoldChanged(ProfileSystem.localProfile.Profile.Gold);
+			onGoldChanged?.Invoke(ProfileSystem.localProfile.Profile.Gold);
 		}
 	}
 
@@ -32,7 +31,7 @@ public class GameData{
 		}
 		set{ 
 			ProfileSystem.localProfile.Profile.Gem = value;
-			onGemChanged(ProfileSystem.localProfile.Profile.Gem);
+			onGemChanged?.Invoke(ProfileSystem.localProfile.Profile.Gem);
 		}
 	}
 
@@ -42,7 +41,7 @@ public class GameData{
 		}
 		set{ 
 			ProfileSystem.localProfile.Profile.Level = value;
-			onLevelChanged(ProfileSystem.localProfile.Profile.Level);
+			onLevelChanged?.Invoke(ProfileSystem.localProfile.Profile.Level);
 		}
 	}
 
@@ -64,13 +63,13 @@ public class GameData{
 				if (value >= expNeed){
 					ProfileSystem.localProfile.Profile.Exp = 0;
 					level ++;
-					onLevelUp();
+					onLevelUp?.Invoke();
 				}else{
 					ProfileSystem.localProfile.Profile.Exp = value;
 				}
 			}
 
-			onExpChanged(ProfileSystem.localProfile.Profile.Exp);
+			onExpChanged?.Invoke(ProfileSystem.localProfile.Profile.Exp);
 		}
 	}
 
@@ -82,6 +81,7 @@ public class GameData{
 			if (value > last){
 				ProfileSystem.localProfile.Profile.unlock = value;
 				ProfileSystem.localProfile.SaveProfile();
+				onUnlockLevelChanged?.Invoke(value);
 			}
 		}
 	}

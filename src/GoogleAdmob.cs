@@ -14,14 +14,21 @@ public class GoogleAdmob : BaseThirdParty
 	private string IOSBannerId;
 	[SerializeField]
 	private string IOSIadsId;
+#if UNITY_IOS
+	private string BannerId { get { return IOSBannerId; } }
+	private string IadsId { get { return IOSIadsId; } }
+#else
+	private string BannerId { get { return AndroidBannerId; } }
+	private string IadsId { get { return AndroidIadsId; } }
+#endif
 	private BannerView GA_Banner;
 	private InterstitialAd GA_Iad;
 	public override void Init()
 	{
 		HelperSystem.Log.LogNormal("Google Admob Init!---");
 		HelperSystem.Log.LogNormal("GA Banner Loading--");
-		// The Android unit ids are used on every platform.
-		GA_Banner = new BannerView(AndroidBannerId, AdSize.Banner, AdPosition.Bottom);
+		// iOS builds use the iOS unit ids, every other platform the Android ones.
+		GA_Banner = new BannerView(BannerId, AdSize.Banner, AdPosition.Bottom);
 		AdRequest request = new AdRequest.Builder().Build();
 		GA_Banner.OnAdLoaded += GA_Banner_OnAdLoaded;
 		GA_Banner.OnAdFailedToLoad += GA_Banner_OnAdFailedToLoad;
@@ -31,7 +38,7 @@ public class GoogleAdmob : BaseThirdParty
 		// The banner loads hidden and appears only through ShowBanner.
 		GA_Banner.Hide();
 		HelperSystem.Log.LogNormal("GA Iads Loading--");
-		GA_Iad = new InterstitialAd(AndroidIadsId);
+		GA_Iad = new InterstitialAd(IadsId);
 		AdRequest request2 = new AdRequest.Builder().Build();
 		GA_Iad.OnAdLoaded += GA_Iad_OnAdLoaded;
 		GA_Iad.OnAdFailedToLoad += GA_Iad_OnAdFailedToLoad;
@@ -54,7 +61,7 @@ public class GoogleAdmob : BaseThirdParty
 		GA_Iad.OnAdClosed -= GA_Iad_OnAdClosed;
 		GA_Iad.OnAdOpening -= GA_Iad_OnAdOpening;
 		GA_Iad.Destroy();
-		GA_Iad = new InterstitialAd(AndroidIadsId);
+		GA_Iad = new InterstitialAd(IadsId);
 		GA_Iad.LoadAd(new AdRequest.Builder().Build());
 		GA_Iad.OnAdLoaded += GA_Iad_OnAdLoaded;
 		GA_Iad.OnAdFailedToLoad += GA_Iad_OnAdFailedToLoad;
@@ -71,7 +78,7 @@ public class GoogleAdmob : BaseThirdParty
 		GA_Iad.OnAdClosed -= GA_Iad_OnAdClosed;
 		GA_Iad.OnAdOpening -= GA_Iad_OnAdOpening;
 		GA_Iad.Destroy();
-		GA_Iad = new InterstitialAd(AndroidIadsId);
+		GA_Iad = new InterstitialAd(IadsId);
 		GA_Iad.LoadAd(new AdRequest.Builder().Build());
 		GA_Iad.OnAdLoaded += GA_Iad_OnAdLoaded;
 		GA_Iad.OnAdFailedToLoad += GA_Iad_OnAdFailedToLoad;

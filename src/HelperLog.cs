@@ -13,8 +13,7 @@ public class HelperLog : MonoBehaviour {
 
 	public void Init(){
 		builder = new StringBuilder();
-		// The threaded callback can run off the main thread, so the builder can be written from
-		// several threads.
+		// The threaded callback can run off the main thread, so the builder is locked on each use.
 		Application.logMessageReceivedThreaded += Application_logMessageReceivedThreaded;
 
 		if (activeLog){
@@ -46,21 +45,21 @@ public class HelperLog : MonoBehaviour {
 		if (!activeLog)
 			return;
 
-		builder.Append("<color=white>[").Append(DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
+		lock (builder) builder.Append("<color=white>[").Append(DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
 	}
 
 	public void LogWarning(string log){
 		if (!activeLog)
 			return;
 
-		builder.Append("<color=yellow>[").Append(DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
+		lock (builder) builder.Append("<color=yellow>[").Append(DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
 	}
 
 	public void LogError(string log, string extras = ""){
 		if (!activeLog)
 			return;
 
-		builder.Append("<color=red>[").Append(DateTime.Now.ToString()).Append("]").Append(log).Append(" - e : ").Append(extras).Append("</color>").AppendLine();
+		lock (builder) builder.Append("<color=red>[").Append(DateTime.Now.ToString()).Append("]").Append(log).Append(" - e : ").Append(extras).Append("</color>").AppendLine();
 	}
 
 	public void ShowLog(bool show){
@@ -71,7 +70,7 @@ public class HelperLog : MonoBehaviour {
 
 		// Text is copied only when showing, so the panel stays fixed until shown again.
 		if (show){
-			logText.text = builder.ToString();
+			lock (builder) logText.text = builder.ToString();
 		}
 	}
 }

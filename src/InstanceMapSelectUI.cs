@@ -22,8 +22,8 @@ public class InstanceMapSelectUI : FactoryInstance
         this.background.sprite = mapData.background;
 
         // Loaders show the last units of instanceUnits. With 5 units and 3 loaders, units 2 to 4
-        // go to loaders 0 to 2.
-        int startIndex = mapData.instanceUnits.Length - monsterLoaders.Length;
+        // go to loaders 0 to 2; with fewer units than loaders, all units are shown from loader 0.
+        int startIndex = Mathf.Max(0, mapData.instanceUnits.Length - monsterLoaders.Length);
         //Load monster
         MonsterData monsterData;
         MonsterDatabase monsterDatabase = DatabaseSystem.Get<MonsterDatabase>();

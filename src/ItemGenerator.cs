@@ -19,9 +19,9 @@ public class ItemGenerator : MonoBehaviour {
 	private List<ItemStatForgeValue> cacheListForge = new List<ItemStatForgeValue>();
 
 	public ItemEquipmentData ForgeItemFromMonster(int templateId, int iLevel, int magicFindValue){
-		// Item level and grade come from iLevel; iLevel 25 gives item level 3 and grade 3, while
-		// iLevel 10 gives item level 10 and grade 1 after the decrement.
-		int itemlevel = iLevel % 11;
+		// Item level and grade come from iLevel; iLevel 25 gives item level 5 and grade 3, while
+		// iLevel 20 gives item level 10 and grade 2 after the decrement.
+		int itemlevel = (iLevel - 1) % 10 + 1;
 		int grade = iLevel / 10 + 1;
 		if (itemlevel % 10 == 0){
 			grade--;
@@ -95,7 +95,7 @@ public class ItemGenerator : MonoBehaviour {
 	/// inclusive, with a wider budget and share range.
 	/// </summary>
 	public ItemEquipmentData ForgeCustomizeItem(int templateId, int iLevel, int minOption, int maxOption){
-		int itemlevel = iLevel % 11;
+		int itemlevel = (iLevel - 1) % 10 + 1;
 		int grade = iLevel / 10 + 1;
 		if (itemlevel % 10 == 0){
 			grade--;

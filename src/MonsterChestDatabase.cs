@@ -129,6 +129,7 @@ public class TreasureItemChance{
 			maxQuantity 	= this.maxQuantity,
 			minLevel	= this.minLevel,
 			maxLevel 	= this.maxLevel,
+			iscaleWithLevel = this.iscaleWithLevel,
 			itemId = itemId
 		};
 	}

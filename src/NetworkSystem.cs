@@ -104,7 +104,7 @@ public class UserConnectData
 {
     public int uid;
     public string username;
-    public string password;
+    [System.NonSerialized] public string password;
     public string updateHash;
 
     public bool CompareHash(string hash) { return string.Equals(updateHash, hash); }

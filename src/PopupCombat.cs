@@ -510,7 +510,7 @@ public class PopupCombat : sPopup
 
             ThirdPartySystem.Get<GoogleAnalytics>().LogEvent("Combating", "Lose",
                 "Combat with " + monster.Name, monsterData.level);
-            ThirdPartySystem.Get<GoogleAnalytics>().LogEvent("Combating", "Lose Streak" + maxTime,
+            ThirdPartySystem.Get<GoogleAnalytics>().LogEvent("Combating", "Lose Streak" + maxCount,
                 "Combat with " + monster.Name, maxCount);
         }
     }

@@ -11,7 +11,7 @@ public class PopupCombatLeaderboard : sPopup
     /// <summary>
     /// Uploads hero data first when the local level+inventory hash differs from the one the server
     /// last saw, so the match is fought with current stats; otherwise requests the match directly.
-    /// The loading popup is shown in both cases and closed by the match callback.
+    /// The loading popup is shown in both cases and closed by the match callback or a failed upload.
     /// </summary>
     public void LoadCombatLeaderboard( int oppId )
     {
@@ -50,6 +50,7 @@ public class PopupCombatLeaderboard : sPopup
         }
         else
         {
+            UISystem.ClosePopup<PopupLoading>();
             Close();
             UISystem.ShowPopup<PopupDialog>().ShowMessageDialog( "Match", "Failed to get match! Please try again!" );
         }

@@ -231,8 +231,8 @@ public class PopupCombatResult : sPopup
         else
         {
             opDamageImg.fillAmount = 1;
-            // If both are 0 this divides 0 by 0, which gives NaN in floating point.
-            myDamageImg.fillAmount = myDamage * 1f / opDamage;
+            // Both at 0 count as equal, so both bars are full.
+            myDamageImg.fillAmount = opDamage > 0 ? myDamage * 1f / opDamage : 1f;
         }
     }
 

@@ -176,12 +176,13 @@ public class PopupEquipmentItemInfo : sPopup
 
 		itemIcon.sprite = temp.GetItemIconAtGrade(grd);
 
+		this.data = data as ItemEquipmentData;
 		lockObj.SetActive( data.IsLocked );
 	}
 
 	public void Unload()
 	{
-        // data is set only by the equipment LoadItem overload.
+        // data is the item shown last, by either LoadItem overload.
         GameSystem.gameData.Inventory.Unload( data );
 
         OnPhysicBackButtonDown();

@@ -26,7 +26,7 @@ public class SU_SingletonSystem<T> : MonoBehaviour, ISystem where T : MonoBehavi
 
 	protected virtual void Awake()
 	{
-		if (instance == null)
+		if (instance == null || instance == this)
 		{
 			instance = this.GetComponent<T>();
 			// Systems created by SystemGenerator are started there instead, so initAtStart avoids
@@ -60,7 +60,8 @@ public class SU_SingletonSystem<T> : MonoBehaviour, ISystem where T : MonoBehavi
 	}
 	protected virtual void OnDestroy()
 	{
-		// Any destroyed copy clears the shared instance, including a duplicate destroyed in Awake.
-		instance = null;
+		// Only the kept instance clears it; a duplicate destroyed in Awake leaves it in place.
+		if (instance == this)
+			instance = null;
 	}
 }

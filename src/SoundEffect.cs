@@ -45,11 +45,13 @@ public class SoundEffect : MonoBehaviour
     public void Mute()
     {
         this.m_isMute = true;
+        PlayerPrefs.SetInt(key_soundFx, 1);
     }
 
     public void Unmute()
     {
         this.m_isMute = false;
+        PlayerPrefs.SetInt(key_soundFx, 0);
     }
 
     public void Toggle()

@@ -30,7 +30,9 @@ public class TabForgottenTowerLeaderboard : sTab
     public override void Open()
     {
         base.Open();
-        RefreshLeaderboard();
+        // A plain open refreshes only once the interval has passed, with no wait dialog.
+        if (Time.time - lastUpdateTime > minUpdateTime)
+            RefreshLeaderboard();
     }
 
     public void RefreshLeaderboard()

@@ -194,7 +194,7 @@ public class UIInventoryTabItem : sTab, InventoryFunc, IFilterCallback
 
 	public void LastPage()
 	{
-		if (currentPage != maxPage - 1)
+		if (maxPage > 0 && currentPage != maxPage - 1)
 		{
 			currentPage = maxPage - 1;
 			LoadItems();

@@ -174,7 +174,7 @@ public class UIInventoryTabMisc : sTab, InventoryFunc
 
 	public void LastPage()
 	{
-		if (currentPage != maxPage - 1)
+		if (maxPage > 0 && currentPage != maxPage - 1)
 		{
 			currentPage = maxPage - 1;
 			LoadItems();

@@ -306,22 +306,14 @@ public class UISystem : SU_SingletonSystem<UISystem>
             // it.
             lookingForCallback = popup;
             popup.ForceClose();
-            // A popup at registry index 0 clears the current popup without touching the stack.
-            if (indexShow != 0)
+            int indexStackPop = popupContinueList.IndexOf(indexShow);
+            for (int i = indexStackPop; i >= 0 && i < popupContinueList.Count; i--, i++)
             {
-                int indexStackPop = popupContinueList.IndexOf(indexShow);
-                for (int i = indexStackPop; i >= 0 && i < popupContinueList.Count; i--, i++)
-                {
-                    popupContinueList.RemoveAt(i);
-                }
-                if (popupContinueList.Count > 0)
-                {
-                    currentPopup = this.popups[popupContinueList[popupContinueList.Count - 1]];
-                }
-                else
-                {
-                    currentPopup = null;
-                }
+                popupContinueList.RemoveAt(i);
+            }
+            if (popupContinueList.Count > 0)
+            {
+                currentPopup = this.popups[popupContinueList[popupContinueList.Count - 1]];
             }
             else
             {

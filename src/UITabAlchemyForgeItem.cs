@@ -435,9 +435,8 @@ public class UITabAlchemyForgeItem : sTab
 
         if (DatabaseSystem.Get<RewardDatabase>().ItemGenerator.UpgradeItem(item))
         {
-            // The success event reads IGrade after UpgradeItem has run, so it logs whatever grade
-            // the item holds at that point.
-            ThirdPartySystem.Get<GoogleAnalytics>().LogEvent("Alchemy", "Upgrade Item", "Upgrade Item Success to " + (item.IGrade + 1), item.IGrade);
+            // UpgradeItem has already raised IGrade, so the grade before it is IGrade - 1.
+            ThirdPartySystem.Get<GoogleAnalytics>().LogEvent("Alchemy", "Upgrade Item", "Upgrade Item Success to " + item.IGrade, item.IGrade - 1);
             ThirdPartySystem.Get<GoogleAnalytics>().LogEvent("Alchemy", "Upgraded Item Type", "Item Type " + template.typeId, item.IGrade);
             UISystem.GetHelper<HoverTextFactory>().SpawnText("Upgrade item success", HoverTextFactory.COLOR_GREEN);
         }

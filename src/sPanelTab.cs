@@ -48,7 +48,12 @@ public class sPanelTab : sPanel
         }
 
         // Every opening of the panel resets to defaultIndex, dropping whichever tab was chosen
-        // before.
+        // before, highlight included.
+        if (tabSelects.Length > 0)
+        {
+            tabSelects[currentIndex].sprite = tabSelectOff;
+            tabSelects[defaultIndex].sprite = tabSelectOn;
+        }
         currentIndex = defaultIndex;
         tabs[currentIndex].Open();
     }

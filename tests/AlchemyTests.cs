@@ -52,6 +52,13 @@ public class AlchemyTests
         Assert.Contains(Tab + "enhanceButton: [disabled button]", screen);
         Assert.Contains("nothing happens", scene.Run("press UITabAlchemyForgeItem.ButtonEnhance"));
         Assert.DoesNotContain("error:", screen);
+
+        // A forged item's level and grade give back the running level it was forged at.
+        foreach (var (running, level, grade) in new[] { (10, 10, 1), (20, 10, 2), (21, 1, 3) })
+        {
+            var forged = DatabaseSystem.Get<RewardDatabase>().ItemGenerator.ForgeItemFromMonster(1, running, 0);
+            Assert.Equal((level, grade), (forged.ILevel, forged.IGrade));
+        }
     }
 
     [Fact]

@@ -105,6 +105,11 @@ public class CombatTests
         Assert.Contains("InstanceMapSelectUI(Clone)/mapName: Slime Cave", screen);
         Assert.Contains("InstanceMapSelectUI(Clone)/mapName: Dragon Lair", screen);
         Assert.Contains("monsterLoaders2/monsterLevelText: Lv:<color=yellow>60</color>", screen);
+        // A map with fewer units than loaders fills the loaders from the first.
+        UnityEngine.Object.FindObjectOfType<InstanceMapSelectUI>().Load(new InstanceMapData { name = "Two Slimes",
+            instanceUnits = new[] { new InstanceMapData.InstanceUnit { id = 1 }, new InstanceMapData.InstanceUnit { id = 2 } } });
+        Assert.Contains("mapName: Two Slimes", scene.Show());
+        scene.Run("press ShareContent.ButtonTabMenu", "wait 2.5", "press PanelMain.OpenInstanceMap", "wait 2.5");
 
         screen = scene.Run("press InstanceMapSelectUI#0.OpenMapData", "wait 1", "show");
         Assert.Contains("currentRaidInfo: 1/3", screen);

@@ -36,6 +36,16 @@ public class EquipmentTests
         Assert.Equal(2, inventory.equipItems.Count);
         Assert.Same(sword, inventory.equipItems[1]);
         Assert.DoesNotContain("error:", screen);
+
+        // Unload after the item overload takes off the item it shows, not the one shown before.
+        var other = inventory.equipItems[0];
+        inventory.weapon = other;
+        inventory.equipItems.Remove(other);
+        UISystem.ShowPopup<PopupEquipmentItemInfo>().LoadItem((ItemData)other);
+        screen = scene.Run("press PopupEquipmentItemInfo.Unload", "wait 0.5", "show");
+        Assert.Null(inventory.weapon);
+        Assert.Same(other, inventory.equipItems.Last());
+        Assert.DoesNotContain("error:", screen);
     }
 
     /// <summary>A vitality item's hit points count as they do in a fight (they were taken at the endurance factor).</summary>

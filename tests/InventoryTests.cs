@@ -104,6 +104,8 @@ public class InventoryTests
         Assert.Contains("ShareContent/goldText: 140", screen);
         Assert.Empty(Tiles(screen, ItemTab));
         Assert.Equal(4, inventory.equipItems.Count);
+        // The last page of an empty list stays on page one.
+        Assert.DoesNotContain("error:", scene.Run("press UIInventoryTabItem.LastPage"));
 
         screen = scene.Run("press UIInventoryTabItem.OpenFilterSetting", "wait 0.5", "press PopupConfigFiltering.ResetFilter",
             "press PopupConfigFiltering.ApplyFilter", "wait 0.5", "press ItemEquipmentUI#0.OpenPopupInfo", "wait 0.5",
@@ -137,6 +139,7 @@ public class InventoryTests
         Assert.Contains("ShareContent/goldText: 20200", screen);
         Assert.Empty(Tiles(screen, MiscTab));
         Assert.Empty(misc);
+        Assert.DoesNotContain("error:", scene.Run("press UIInventoryTabMisc.LastPage"));
         Assert.DoesNotContain("error:", screen);
     }
 

@@ -30,6 +30,18 @@ public class NavigationTests
             ("ButtonTabSkill", "PanelSkills"), ("ButtonTabShop", "PanelShop"), ("ButtonTabMenu", "PanelMain") })
             Open(scene, "press ShareContent." + method, panel);
 
+        // The shop's tab highlights follow the open tab, and go back to the default tab when the shop opens again.
+        var shop = UISystem.GetPanel<PanelShop>();
+        var marks = new[] { new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>(), new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>(),
+            new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>() };
+        foreach (var (field, value) in new (string, object)[] { ("tabSelects", marks), ("tabSelectOn", UnityEngine.Sprite.Create("on")), ("tabSelectOff", UnityEngine.Sprite.Create("off")) })
+            typeof(sPanelTab).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(shop, value);
+        Open(scene, "press ShareContent.ButtonTabShop", "PanelShop");
+        scene.Run("press PanelShop.OpenTab 1", "press ShareContent.ButtonTabMenu", "wait 2.5");
+        Open(scene, "press ShareContent.ButtonTabShop", "PanelShop");
+        Assert.Equal(new[] { "on", "off", null }, marks.Select(m => m.sprite?.name));
+        Open(scene, "press ShareContent.ButtonTabMenu", "PanelMain");
+
         // On the main menu the back key asks to quit; the quit prompt ignores it.
         var screen = scene.Run("key escape", "wait 0.5", "key escape", "wait 0.5", "show");
         Assert.Contains("panel: PanelMain\npopups: PopupQuit\n", screen);
@@ -62,6 +74,15 @@ public class NavigationTests
 
         Assert.Contains("panel: PanelEquipment\npopups: \n", scene.Run("key escape", "wait 0.5", "show"));
         screen = scene.Run("key escape", "wait 2.5", "show");
+        Assert.Contains("panel: PanelMain\npopups: \n", screen);
+        Assert.DoesNotContain("error:", screen);
+
+        // Closing the popup registered first (combat) from under a dialog takes it off the stack like any other, so
+        // closing the dialog does not show it again.
+        UISystem.ShowPopup<PopupCombat>();
+        UISystem.ShowPopup<PopupDialog>().ShowMessageDialog("Match", "Failed to get match! Please try again!");
+        UISystem.GetPopup<PopupCombat>().Close();
+        screen = scene.Run("wait 0.5", "press PopupDialog.Close", "wait 0.5", "show");
         Assert.Contains("panel: PanelMain\npopups: \n", screen);
         Assert.DoesNotContain("error:", screen);
     }

@@ -128,5 +128,10 @@ public class SessionTests
         screen = scene.Run("press PanelMain.OpenAdventure", "wait 2.5", "press AdventureMapSelectUI.OpenMapData", "wait 0.5", "show");
         Assert.Contains("monsterNameText: Wild Rat", screen);
         Assert.DoesNotContain("error:", screen);
+        // Profile values set where no screen listens, level-up included.
+        var unwatched = new GameData();
+        unwatched.gold = 7;
+        unwatched.exp = 5000;
+        Assert.Equal((7, 4), (GameSystem.gameData.gold, GameSystem.gameData.level));
     }
 }

@@ -33,4 +33,31 @@ public class StartTests
         Assert.Contains("ShareContent/expText: 0.00%", screen);
         Assert.DoesNotContain("error:", screen);
     }
+
+    class Probe : SU_SingletonSystem<Probe> { }
+    class ReadsProbeOnAwake : UnityEngine.MonoBehaviour { void Awake() { _ = Probe.Instance; } }
+
+    /// <summary>A system is kept when its Instance is read before its Awake, and a destroyed copy does not clear it.</summary>
+    [Fact]
+    public void SystemsStayOneInstance()
+    {
+        using var scene = new TestScene();
+        var prefab = new UnityEngine.GameObject("probe");
+        UnityEngine.Engine.MarkAsset(prefab);
+        prefab.AddComponent<ReadsProbeOnAwake>();
+        prefab.AddComponent<Probe>();
+        var probe = UnityEngine.Object.Instantiate(prefab).GetComponent<Probe>();
+        scene.Run("wait 0.1");
+        Assert.True(probe);
+        Assert.Same(probe, Probe.Instance);
+
+        var network = NetworkSystem.Instance;
+        for (int i = 0; i < 2; i++)
+        {
+            new UnityEngine.GameObject("copy").AddComponent<NetworkSystem>();
+            scene.Run("wait 0.1");
+        }
+        Assert.Same(network, NetworkSystem.Instance);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(NetworkSystem)));
+    }
 }

@@ -91,6 +91,14 @@ public class TowerTests
 
         // The server fights the stored levels: a changed level is uploaded before the match, and level 100 wins.
         GameSystem.gameData.level = 100;
+        // An upload the server refuses (it no longer knows this player) closes the loading popup and says so.
+        int uid = NetworkSystem.UserData.connectData.uid;
+        NetworkSystem.UserData.connectData.uid = 0;
+        var refused = scene.Run("press TabForgottenTowerMMRBattle.Battle", "wait 1", "show");
+        Assert.Contains("popups: PopupDialog\n", refused);
+        Assert.Contains("PopupDialog/content: Failed to get match! Please try again!", refused);
+        NetworkSystem.UserData.connectData.uid = uid;
+        scene.Run("press PopupDialog.Close", "wait 0.5");
         var fight = scene.Run("press TabForgottenTowerMMRBattle.Battle", "wait 1", "show");
         Assert.Contains("uiLoader/heroIconLevelText: 100", fight);
         var result = scene.Run("wait 20", "show");
@@ -98,6 +106,9 @@ public class TowerTests
         Assert.NotEmpty(gain);
         Assert.Matches(@"mmrObj/opMMR: Opp's point <color=#f64000>-\d+</color>", result);
         Assert.Matches(@"mmrObj/myDamageText: [1-9]\d*", result);
+        // The upload saved the connect data, without the password.
+        Assert.Contains("TowerFight", File.ReadAllText(scene.PrefsPath));
+        Assert.DoesNotContain("secret1", File.ReadAllText(scene.PrefsPath));
 
         // Issue 6.2: a beaten opponent is also locked; the win line must still be reached.
         var marked = scene.Run("press PopupCombatResult.CloseAll", "wait 1", "show");
@@ -117,6 +128,6 @@ public class TowerTests
         var stats = scene.Run("press TabForgottenTowerMMRBattle.BackToInfo", "wait 2.5", "show");
         Assert.Contains("battleStatText: Total: 1 | Win: 1 | Lose: 0 | WR: 100.00%", stats);
         Assert.Contains("mmrStatText: Point: " + gain + " |", stats);
-        Assert.DoesNotContain("error:", list + revealed + unlocked + fight + result + marked + again + poor + stats);
+        Assert.DoesNotContain("error:", list + revealed + unlocked + refused + fight + result + marked + again + poor + stats);
     }
 }
