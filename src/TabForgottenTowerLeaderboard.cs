@@ -20,6 +20,8 @@ public class TabForgottenTowerLeaderboard : sTab
     [SerializeField]
     private float minUpdateTime = 60f;
 
+    private bool IsRefreshDue { get { return Time.time - lastUpdateTime > minUpdateTime; } }
+
     public override void Init()
     {
         base.Init();
@@ -31,13 +33,13 @@ public class TabForgottenTowerLeaderboard : sTab
     {
         base.Open();
         // A plain open refreshes only once the interval has passed, with no wait dialog.
-        if (Time.time - lastUpdateTime > minUpdateTime)
+        if (IsRefreshDue)
             RefreshLeaderboard();
     }
 
     public void RefreshLeaderboard()
     {
-        if (Time.time - lastUpdateTime > minUpdateTime)
+        if (IsRefreshDue)
         {
             lbText.text = Statement.RETRIEVING;
             // The timestamp is set when the request goes out, so a failed fetch still starts the

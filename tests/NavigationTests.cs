@@ -32,8 +32,7 @@ public class NavigationTests
 
         // The shop's tab highlights follow the open tab, and go back to the default tab when the shop opens again.
         var shop = UISystem.GetPanel<PanelShop>();
-        var marks = new[] { new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>(), new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>(),
-            new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>() };
+        var marks = Enumerable.Range(0, 3).Select(_ => new UnityEngine.GameObject().AddComponent<UnityEngine.UI.Image>()).ToArray();
         foreach (var (field, value) in new (string, object)[] { ("tabSelects", marks), ("tabSelectOn", UnityEngine.Sprite.Create("on")), ("tabSelectOff", UnityEngine.Sprite.Create("off")) })
             typeof(sPanelTab).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(shop, value);
         Open(scene, "press ShareContent.ButtonTabShop", "PanelShop");

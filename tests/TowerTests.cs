@@ -107,8 +107,9 @@ public class TowerTests
         Assert.Matches(@"mmrObj/opMMR: Opp's point <color=#f64000>-\d+</color>", result);
         Assert.Matches(@"mmrObj/myDamageText: [1-9]\d*", result);
         // The upload saved the connect data, without the password.
-        Assert.Contains("TowerFight", File.ReadAllText(scene.PrefsPath));
-        Assert.DoesNotContain("secret1", File.ReadAllText(scene.PrefsPath));
+        var saved = File.ReadAllText(scene.PrefsPath);
+        Assert.Contains("TowerFight", saved);
+        Assert.DoesNotContain("secret1", saved);
 
         // Issue 6.2: a beaten opponent is also locked; the win line must still be reached.
         var marked = scene.Run("press PopupCombatResult.CloseAll", "wait 1", "show");
