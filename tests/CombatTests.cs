@@ -121,7 +121,7 @@ public class CombatTests
         Assert.DoesNotContain("error:", screen);
     }
 
-    /// <summary>Issue 6.4: a hit that defense and damage reduction absorb whole used to deal -1, healing the defender.</summary>
+    /// <summary>A hit that defense and damage reduction absorb whole used to deal -1, healing the defender.</summary>
     [Fact]
     public void AHitAbsorbedWholeStillDealsOne()
     {

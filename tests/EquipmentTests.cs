@@ -66,7 +66,7 @@ public class EquipmentTests
         Assert.DoesNotContain("error:", screen);
     }
 
-    /// <summary>Issue 6.5: the test item had no grade and no base properties, and loading it threw.</summary>
+    /// <summary>The test item had no grade and no base properties, and loading it threw.</summary>
     [Fact]
     public void TestButtonShowsTheBuiltTestItem()
     {

@@ -143,7 +143,7 @@ public class InventoryTests
         Assert.DoesNotContain("error:", screen);
     }
 
-    // Issue 6.3: after a sell all the page count was not refreshed, and the page just past the new last one stayed
+    // After a sell all the page count was not refreshed, and the page just past the new last one stayed
     // shown, empty, under the old page count.
     [Fact]
     public void SellAllOnTheLastPageRefreshesThePageCountAndShowsNoEmptyPage()

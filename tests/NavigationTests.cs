@@ -50,7 +50,7 @@ public class NavigationTests
     }
 
     /// <summary>
-    /// Issue 6.1 and the popup stack: closing a popup shown over another brings the one beneath back
+    /// The popup stack: closing a popup shown over another brings the one beneath back
     /// (shown again, so it is rebuilt) and current, so the back key closes it before the panel's own back.
     /// </summary>
     [Fact]

@@ -111,7 +111,7 @@ public class TowerTests
         Assert.Contains("TowerFight", saved);
         Assert.DoesNotContain("secret1", saved);
 
-        // Issue 6.2: a beaten opponent is also locked; the win line must still be reached.
+        // A beaten opponent is also locked; the win line must still be reached.
         var marked = scene.Run("press PopupCombatResult.CloseAll", "wait 1", "show");
         Assert.Contains("unitInfo/content: Goodjob ! Choose another opponent !", marked);
         // The beaten opponent stays selected; unlocking it asks nothing and takes no gems.
