@@ -55,8 +55,8 @@ public class BaseVisualDictionary : MonoBehaviour
             VisualEffectInformation info = GetVisualEffectInfo(id);
             if (info != null)
             {
-                GameObject prefab = Instantiate(info.obj) as GameObject;
-                VisualEffect effect = prefab.GetComponent<VisualEffect>();
+                GameObject instance = Instantiate(info.obj);
+                VisualEffect effect = instance.GetComponent<VisualEffect>();
                 effect.transform.SetParent(rootPosition);
                 effect.Init();
                 // The new instance joins the pool. It is inactive only if the prefab is, so the

@@ -27,15 +27,13 @@ public class Factory<T> : MonoBehaviour where T : FactoryInstance, new(){
 	}
 
 	private T InstantiateNewInstance(GameObject go){
-		GameObject instance = Object.Instantiate(go) as GameObject;
+		GameObject instance = Object.Instantiate(go);
 
 		if (root != null){
 			instance.transform.SetParent(root);
 		}
 
-		T newInstance = instance.GetComponent<T>();
-
-		return newInstance;
+		return instance.GetComponent<T>();
 	}
 
 	/// <summary>

@@ -14,7 +14,7 @@ public class HeroData : UnitData
 
 	public void CopyDataFrom(HeroData hero)
 	{
-		base.CopyDataFrom(hero as UnitData);
+		base.CopyDataFrom(hero);
 		this.expRate = hero.expRate;
 		this.goldRate = hero.goldRate;
 		this.luckRate = hero.luckRate;

@@ -18,7 +18,7 @@ public class HoverTextFactory : UIHelper
         HoverTextUI hoverText = texts.Find(t => t.isAvaiable);
         if (hoverText == null)
         {
-            GameObject instance = Object.Instantiate(prefab) as GameObject;
+            GameObject instance = Object.Instantiate(prefab);
             instance.transform.SetParent(this.transform);
             hoverText = instance.GetComponent<HoverTextUI>();
             hoverText.Init();

@@ -43,9 +43,9 @@ public class ItemAlchemyIconUI : FactoryInstance
         // The rarity border is picked by the number of extra options on the item.
         ItemRarityInfo rarityInfo = database.itemUIDatabase.GetRarity(data.extraOptionCount);
 
-        this.itemIcon.sprite = template.GetItemIconAtGrade((int) (data.IGrade));
+        this.itemIcon.sprite = template.GetItemIconAtGrade(data.IGrade);
         this.itemFg.sprite = rarityInfo.border;
-        this.itemBg.sprite = database.itemUIDatabase.GetGradeIcon((int)(data.IGrade));
+        this.itemBg.sprite = database.itemUIDatabase.GetGradeIcon(data.IGrade);
         // From grade 8 up the label shows "Max" instead of the level, e.g. "+3".
         if (data.IGrade >= 8)
         {

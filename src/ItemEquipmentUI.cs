@@ -32,9 +32,8 @@ public class ItemEquipmentUI : FactoryInstance
 			base.gameObject.SetActive(true);
 			ItemTemplate template = DatabaseSystem.Get<ItemDatabase>().templateDatabase.GetTemplate(equipment.TemplateId);
 			ItemUIDatabase itemUIDatabase = DatabaseSystem.Get<ItemDatabase>().itemUIDatabase;
-			int extraOptionCount = equipment.extraOptionCount;
 			// Border rarity follows the number of extra options, not the grade.
-			ItemRarityInfo rarity = itemUIDatabase.GetRarity(extraOptionCount);
+			ItemRarityInfo rarity = itemUIDatabase.GetRarity(equipment.extraOptionCount);
 			itemImg.sprite = template.GetItemIconAtGrade(equipment.IGrade);
 			backgroundImg.sprite = itemUIDatabase.GetGradeIcon(equipment.IGrade);
 			borderImg.sprite = rarity.border;
@@ -62,11 +61,10 @@ public class ItemEquipmentUI : FactoryInstance
 		ItemTemplate template = DatabaseSystem.Get<ItemDatabase>().templateDatabase.GetTemplate(misc.TemplateId);
 		ItemUIDatabase itemUIDatabase = DatabaseSystem.Get<ItemDatabase>().itemUIDatabase;
 		ItemRarityInfo rarity = itemUIDatabase.GetRarity(0);
-		int quantity = misc.quantity;
 		itemImg.sprite = template.GetItemIconAtGrade(1);
 		backgroundImg.sprite = itemUIDatabase.GetGradeIcon(0);
 		borderImg.sprite = rarity.border;
-		descriptionText.text = quantity.ToString();
+		descriptionText.text = misc.quantity.ToString();
 		data = misc;
 		lockIcon.SetActive(misc.IsLocked);
 	}

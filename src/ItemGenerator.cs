@@ -321,9 +321,7 @@ public class ItemGenerator : MonoBehaviour {
 				statRateCache *= UnityEngine.Random.Range(1, item.ILevel);
 				statRateCache *= UnityEngine.Random.Range(0.05f, 0.75f);
 
-				float statRate = statRateCache;
-
-				int otherStat = (int)statRate;
+				int otherStat = (int)statRateCache;
 				infoData = statDb.GetStat(item.extraPs[i].propertyId);
 
 				int refInt;

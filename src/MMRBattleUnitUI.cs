@@ -72,7 +72,7 @@ public class MMRBattleUnitUI : MonoBehaviour
     {
         get
         {
-            return state == MMRBattleUnitUI.UnitState.Die;
+            return state == UnitState.Die;
         }
     }
 

@@ -54,8 +54,7 @@ public class TreasureChestData{
 	}
 
 	public TreasureChestData Clone(){
-		TreasureChestData cloneData = new TreasureChestData();
-		return cloneData;
+		return new TreasureChestData();
 	}
 
 	/// <summary>

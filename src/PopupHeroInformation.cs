@@ -77,8 +77,8 @@ public class PopupHeroInformation : sPopup
 	private void BuildBonus(HeroData hero, GameInventory inventory)
 	{
 		builder.Length = 0;
-		builder.AppendLine(string.Format("Bonus EXP: <color=#FFDE00>{0}</color> %", (float)(hero.ExpRate + inventory.GetStat(ItemStat.BONUS_EXP_PERCENT)) * 1f / 10f));
-		builder.AppendLine(string.Format("Bonus Gold: <color=#FFDE00>{0}</color> %", (float)(hero.GoldRate + inventory.GetStat(ItemStat.BONUS_GOLD_PERCENT)) * 1f / 10f));
+		builder.AppendLine(string.Format("Bonus EXP: <color=#FFDE00>{0}</color> %", (hero.ExpRate + inventory.GetStat(ItemStat.BONUS_EXP_PERCENT)) / 10f));
+		builder.AppendLine(string.Format("Bonus Gold: <color=#FFDE00>{0}</color> %", (hero.GoldRate + inventory.GetStat(ItemStat.BONUS_GOLD_PERCENT)) / 10f));
 		builder.Append(string.Format("Magic Find: <color=#FFDE00>{0}</color> p", hero.LuckRate + inventory.GetStat(ItemStat.BONUS_MAGIC_FIND_PERCENT)));
 		heroBonusText.text = builder.ToString();
 	}
@@ -104,23 +104,23 @@ public class PopupHeroInformation : sPopup
 	private void BuildDefensiveStat(HeroData hero, GameInventory inventory)
 	{
 		builder.Length = 0;
-		int hp = hero.Hp + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.HitPointPerStrength + (float)inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.HitPointPerEndurance + (float)inventory.GetStat(ItemStat.ATTRIBUTE_VITALITY) * HeroConst.HitPointPerVitality);
+		int hp = hero.Hp + (int)(inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.HitPointPerStrength + inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.HitPointPerEndurance + inventory.GetStat(ItemStat.ATTRIBUTE_VITALITY) * HeroConst.HitPointPerVitality);
 		// The green bonus is the flat item points plus the per-mille share of the hp base computed
 		// on the line above.
-		int num2 = (int)((float)inventory.GetStat(ItemStat.HITPOINT_POINT) + (float)hp * ((float)inventory.GetStat(ItemStat.HITPOINT_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("HP :{0} <color=#9AEF3F>+{1}</color>", hp, num2));
-		int num = hero.Defense + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.DefensePerEndurance + (float)inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) * HeroConst.DefensePerAgility + (float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.DefensePerStrength);
-		num2 = (int)((float)inventory.GetStat(ItemStat.DEFENSE_POINT) + (float)num * ((float)inventory.GetStat(ItemStat.DEFENSE_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("Defense :{0} <color=#9AEF3F>+{1}</color>", num, num2));
-		num = hero.Evasion + (int)(HeroConst.EvasionPerAgility * (float)inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) + HeroConst.EvasionPerEndurance * (float)inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE));
-		num2 = (int)((float)inventory.GetStat(ItemStat.EVASION_POINT) + (float)num * ((float)inventory.GetStat(ItemStat.EVASION_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("Evasion :{0} <color=#9AEF3F>+{1}</color>", num, num2));
-		num = hero.HpRecoveryPoint + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_VITALITY) * HeroConst.HitPointRecoveryPerVitality);
+		int bonus = (int)(inventory.GetStat(ItemStat.HITPOINT_POINT) + hp * (inventory.GetStat(ItemStat.HITPOINT_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("HP :{0} <color=#9AEF3F>+{1}</color>", hp, bonus));
+		int stat = hero.Defense + (int)(inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.DefensePerEndurance + inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) * HeroConst.DefensePerAgility + inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.DefensePerStrength);
+		bonus = (int)(inventory.GetStat(ItemStat.DEFENSE_POINT) + stat * (inventory.GetStat(ItemStat.DEFENSE_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("Defense :{0} <color=#9AEF3F>+{1}</color>", stat, bonus));
+		stat = hero.Evasion + (int)(HeroConst.EvasionPerAgility * inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) + HeroConst.EvasionPerEndurance * inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE));
+		bonus = (int)(inventory.GetStat(ItemStat.EVASION_POINT) + stat * (inventory.GetStat(ItemStat.EVASION_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("Evasion :{0} <color=#9AEF3F>+{1}</color>", stat, bonus));
+		stat = hero.HpRecoveryPoint + (int)(inventory.GetStat(ItemStat.ATTRIBUTE_VITALITY) * HeroConst.HitPointRecoveryPerVitality);
 		// The regen percent is applied to the hp computed above, not to the regen base.
-		num2 = (int)((float)inventory.GetStat(ItemStat.HP_RECOVERY_POINT) + (float)hp * ((float)inventory.GetStat(ItemStat.HP_RECOVERY_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("HP Regen :{0} <color=#9AEF3F>+{1}</color>", num, num2));
+		bonus = (int)(inventory.GetStat(ItemStat.HP_RECOVERY_POINT) + hp * (inventory.GetStat(ItemStat.HP_RECOVERY_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("HP Regen :{0} <color=#9AEF3F>+{1}</color>", stat, bonus));
 		// Life steal is stored in tenths of a percent. For example, 35 is shown as 3.5%.
-		builder.AppendLine(string.Format("Life Steal :{0}% <color=#9AEF3F>+{1}%</color>", (float)hero.LifeStealPercent * 1f / 10f, (float)inventory.GetStat(ItemStat.LIFE_STEAL) * 1f / 10f));
+		builder.AppendLine(string.Format("Life Steal :{0}% <color=#9AEF3F>+{1}%</color>", hero.LifeStealPercent / 10f, inventory.GetStat(ItemStat.LIFE_STEAL) / 10f));
 		heroDefensiveStatText.text = builder.ToString();
 	}
 
@@ -131,22 +131,22 @@ public class PopupHeroInformation : sPopup
 	private void BuildOffensiveStat(HeroData hero, GameInventory inventory)
 	{
 		builder.Length = 0;
-		int num = hero.MinDamage + (int)(HeroConst.MinDamagePerAgility * (float)inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) + HeroConst.MinDamagePerStrength * (float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH));
-		int num2 = hero.MaxDamage + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.MaxDamagePerStrength);
-		int num3 = (int)((float)inventory.GetStat(ItemStat.MIN_DAMAGE_POINT) + (float)num * ((float)inventory.GetStat(ItemStat.ENHANCED_DAMAGE_PERCENT) * 1f / 1000f));
-		int num4 = (int)((float)inventory.GetStat(ItemStat.MAX_DAMAGE_POINT) + (float)num2 * ((float)inventory.GetStat(ItemStat.ENHANCED_DAMAGE_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("Atk :{0} - {1} <color=#9AEF3F>+({2}-{3})</color>", num, num2, num3, num4));
-		num = hero.AttackSpeed + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) * HeroConst.AttackSpeedPerAgility + (float)inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.AttackSpeedPerEndurance + (float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.AttackSpeedPerStrength);
-		num3 = (int)((float)inventory.GetStat(ItemStat.ATTACK_SPEED_POINT) + (float)num * ((float)inventory.GetStat(ItemStat.ATTACK_SPEED_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("Atk Speed :{0} <color=#9AEF3F>+{1}</color>", num, num3));
-		num = hero.AttackRating + (int)((float)inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) * HeroConst.AttackRatingPerAgility + (float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.AttackRatingPerStrength);
-		num3 = (int)((float)inventory.GetStat(ItemStat.ATTACK_RATING_POINT) + (float)num * ((float)inventory.GetStat(ItemStat.ATTACK_RATING_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("Atk Rating :{0} <color=#9AEF3F>+{1}</color>", num, num3));
-		num = hero.CriticalChance + (int)(HeroConst.CriticalChancePerAgility * (float)inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) + HeroConst.CriticalChancePerStrength * (float)inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH));
-		num3 = (int)((float)inventory.GetStat(ItemStat.CRITICAL_RATE_POINT) + (float)num * ((float)inventory.GetStat(ItemStat.CRITICAL_RATE_PERCENT) * 1f / 1000f));
-		builder.AppendLine(string.Format("Critical :{0} <color=#9AEF3F>+{1}</color>", num, num3));
+		int stat = hero.MinDamage + (int)(HeroConst.MinDamagePerAgility * inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) + HeroConst.MinDamagePerStrength * inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH));
+		int maxDamage = hero.MaxDamage + (int)(inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.MaxDamagePerStrength);
+		int bonus = (int)(inventory.GetStat(ItemStat.MIN_DAMAGE_POINT) + stat * (inventory.GetStat(ItemStat.ENHANCED_DAMAGE_PERCENT) / 1000f));
+		int maxDamageBonus = (int)(inventory.GetStat(ItemStat.MAX_DAMAGE_POINT) + maxDamage * (inventory.GetStat(ItemStat.ENHANCED_DAMAGE_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("Atk :{0} - {1} <color=#9AEF3F>+({2}-{3})</color>", stat, maxDamage, bonus, maxDamageBonus));
+		stat = hero.AttackSpeed + (int)(inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) * HeroConst.AttackSpeedPerAgility + inventory.GetStat(ItemStat.ATTRIBUTE_ENDURANCE) * HeroConst.AttackSpeedPerEndurance + inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.AttackSpeedPerStrength);
+		bonus = (int)(inventory.GetStat(ItemStat.ATTACK_SPEED_POINT) + stat * (inventory.GetStat(ItemStat.ATTACK_SPEED_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("Atk Speed :{0} <color=#9AEF3F>+{1}</color>", stat, bonus));
+		stat = hero.AttackRating + (int)(inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) * HeroConst.AttackRatingPerAgility + inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH) * HeroConst.AttackRatingPerStrength);
+		bonus = (int)(inventory.GetStat(ItemStat.ATTACK_RATING_POINT) + stat * (inventory.GetStat(ItemStat.ATTACK_RATING_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("Atk Rating :{0} <color=#9AEF3F>+{1}</color>", stat, bonus));
+		stat = hero.CriticalChance + (int)(HeroConst.CriticalChancePerAgility * inventory.GetStat(ItemStat.ATTRIBUTE_AGILITY) + HeroConst.CriticalChancePerStrength * inventory.GetStat(ItemStat.ATTRIBUTE_STRENGTH));
+		bonus = (int)(inventory.GetStat(ItemStat.CRITICAL_RATE_POINT) + stat * (inventory.GetStat(ItemStat.CRITICAL_RATE_PERCENT) / 1000f));
+		builder.AppendLine(string.Format("Critical :{0} <color=#9AEF3F>+{1}</color>", stat, bonus));
 		// Double turn is stored in tenths of a percent, like life steal.
-		builder.AppendLine(string.Format("Double Turn :{0}% <color=#9AEF3F>+{1}%</color>", (float)hero.DoubleTurnChance * 1f / 10f, (float)inventory.GetStat(ItemStat.DOUBLE_TURN_PERCENT) * 1f / 10f));
+		builder.AppendLine(string.Format("Double Turn :{0}% <color=#9AEF3F>+{1}%</color>", hero.DoubleTurnChance / 10f, inventory.GetStat(ItemStat.DOUBLE_TURN_PERCENT) / 10f));
 		heroOffensiveStatText.text = builder.ToString();
 	}
 }

@@ -16,17 +16,16 @@ public class PopupTutorial : sPopup
 	public override void Init()
 	{
 		base.Init();
-		string @string = PlayerPrefs.GetString(keyTut, string.Empty);
-		if (string.IsNullOrEmpty(@string))
+		string savedJson = PlayerPrefs.GetString(keyTut, string.Empty);
+		if (string.IsNullOrEmpty(savedJson))
 		{
 			tutStruct = new TutorialStruct();
 		}
 		else
 		{
-			tutStruct = JsonUtility.FromJson<TutorialStruct>(@string);
+			tutStruct = JsonUtility.FromJson<TutorialStruct>(savedJson);
 		}
-		TutorialUnit[] array = tutorials;
-		foreach (TutorialUnit tutorialUnit in array)
+		foreach (TutorialUnit tutorialUnit in tutorials)
 		{
 			tutorialUnit.Init(this);
 		}
@@ -35,8 +34,7 @@ public class PopupTutorial : sPopup
 	public override void Show()
 	{
 		base.Show();
-		TutorialUnit[] array = tutorials;
-		foreach (TutorialUnit tutorialUnit in array)
+		foreach (TutorialUnit tutorialUnit in tutorials)
 		{
 			if (tutorialUnit.gameObject.activeSelf)
 			{
@@ -51,8 +49,7 @@ public class PopupTutorial : sPopup
 	/// </summary>
 	public void OpenTutorial(int id)
 	{
-		TutorialUnit[] array = tutorials;
-		foreach (TutorialUnit tutorialUnit in array)
+		foreach (TutorialUnit tutorialUnit in tutorials)
 		{
 			if (tutorialUnit.id == id && !tutStruct.complete.Contains(id))
 			{

@@ -33,11 +33,11 @@ public class ShareContent : MonoBehaviour
 	private void Start()
 	{
 		GameData gameData = GameSystem.gameData;
-		gameData.onExpChanged += new OnValueChanged(Data_onExpChanged);
-		gameData.onGemChanged += new OnValueChanged(Data_onGemChanged);
-		gameData.onGoldChanged += new OnValueChanged(Data_onGoldChanged);
-		gameData.onLevelChanged += new OnValueChanged(Data_onLevelChanged);
-		gameData.onLevelUp += new OnAction(Data_onLevelUp);
+		gameData.onExpChanged += Data_onExpChanged;
+		gameData.onGemChanged += Data_onGemChanged;
+		gameData.onGoldChanged += Data_onGoldChanged;
+		gameData.onLevelChanged += Data_onLevelChanged;
+		gameData.onLevelUp += Data_onLevelUp;
 		Data_onExpChanged(gameData.exp);
 		Data_onGemChanged(gameData.gem);
 		Data_onGoldChanged(gameData.gold);
@@ -88,8 +88,8 @@ public class ShareContent : MonoBehaviour
 		int nextLevelExp = DatabaseSystem.Get<HeroDatabase>().LevelDatabase.GetNextLevelExp(GameSystem.gameData.level);
 		// Exp is shown relative to the next level. For example, 250 of 1000 is shown as 25.00%
 		// with a fill of 0.25.
-		expText.text = $"{value * 100f / (float)nextLevelExp:F2}%";
-		expBar.fillAmount = (float)value * 1f / (float)nextLevelExp;
+		expText.text = $"{value * 100f / nextLevelExp:F2}%";
+		expBar.fillAmount = (float)value / nextLevelExp;
 	}
 
 	public void SetTitle(string title)
@@ -128,10 +128,9 @@ public class ShareContent : MonoBehaviour
 	public void SetActive(bool active)
 	{
 		base.gameObject.SetActive(active);
-		GameObject[] array = activeContents;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject content in activeContents)
 		{
-			gameObject.SetActive(active);
+			content.SetActive(active);
 		}
 	}
 

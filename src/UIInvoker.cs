@@ -15,30 +15,30 @@ public class UIInvoker : MonoBehaviour
 	private void Start()
 	{
 		int i = 0;
-		sPanel sPanel;
+		sPanel panel;
 		for (; i < panelRoot.childCount; i++)
 		{
-			sPanel = panelRoot.GetChild(i).GetComponent<sPanel>();
-			if (!(sPanel != null))
+			panel = panelRoot.GetChild(i).GetComponent<sPanel>();
+			if (panel == null)
 			{
 				continue;
 			}
 			// Default panels are activated before Init when they are inactive in the hierarchy.
 			// Other inactive panels are initialised as they are.
-			if (sPanel is sDefaultPanel && !sPanel.gameObject.activeInHierarchy)
+			if (panel is sDefaultPanel && !panel.gameObject.activeInHierarchy)
 			{
-				sPanel.gameObject.SetActive(value: true);
+				panel.gameObject.SetActive(true);
 			}
-			sPanel.Init();
+			panel.Init();
 		}
 		int j = 0;
-		sPopup sPopup;
+		sPopup popup;
 		for (; j < popupRoot.childCount; j++)
 		{
-			sPopup = popupRoot.GetChild(j).GetComponent<sPopup>();
-			if (sPopup != null)
+			popup = popupRoot.GetChild(j).GetComponent<sPopup>();
+			if (popup != null)
 			{
-				sPopup.Init();
+				popup.Init();
 			}
 		}
 	}

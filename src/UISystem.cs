@@ -245,14 +245,14 @@ public class UISystem : SU_SingletonSystem<UISystem>
         }
         return null;
     }
-    private void _TemporaryActivePanel(bool active)
+    private void _TemporaryHidePanel(bool hide)
     {
         if (currentPanel != null)
-            currentPanel.gameObject.SetActive(!active);
+            currentPanel.gameObject.SetActive(!hide);
     }
-    public static void TemporaryHidePanel(bool active)
+    public static void TemporaryHidePanel(bool hide)
     {
-        Instance._TemporaryActivePanel(active);
+        Instance._TemporaryHidePanel(hide);
     }
     public static T ShowPopup<T>() where T : sPopup
     {
@@ -307,7 +307,7 @@ public class UISystem : SU_SingletonSystem<UISystem>
             lookingForCallback = popup;
             popup.ForceClose();
             int indexStackPop = popupContinueList.IndexOf(indexShow);
-            for (int i = indexStackPop; i >= 0 && i < popupContinueList.Count; i--, i++)
+            for (int i = indexStackPop; i >= 0 && i < popupContinueList.Count; )
             {
                 popupContinueList.RemoveAt(i);
             }

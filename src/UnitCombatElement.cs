@@ -65,9 +65,9 @@ public class UnitCombatElement : UnitData
         Load();
     }
 
-    public void LoadUnitImage(Sprite monster)
+    public void LoadUnitImage(Sprite image)
     {
-        unitSr.sprite = monster;
+        unitSr.sprite = image;
     }
 
     public void Load()
@@ -148,7 +148,7 @@ public class UnitCombatElement : UnitData
     {
         // hpRecoveryPercent is in thousandths of max HP: 50 with max HP 2000 gives 100, plus the
         // flat points.
-        int hpRecovery = (int)(hpRecoveryPercent * original.Hp * 1f / 1000f + HpRecoveryPoint);
+        int hpRecovery = (int)(hpRecoveryPercent * original.Hp / 1000f + HpRecoveryPoint);
         // Regen is capped at missing HP; returns 0 at full HP so no text is shown.
         if (original.Hp - hp >= hpRecovery)
         {
