@@ -18,8 +18,8 @@ public class ConnectAPI : MonoBehaviour
             yield return w;
             if (string.IsNullOrEmpty(w.error))
             {
-                int bol = int.Parse(w.text);
-                if (bol == 1)
+                int status = int.Parse(w.text);
+                if (status == 1)
                 {
                     callback(true);
                 }
@@ -57,14 +57,14 @@ public class ConnectAPI : MonoBehaviour
             {
                 Response rp = JsonUtility.FromJson<Response>(w.text);
                 callback(rp.rs);
-                if (rp.rs == 1003)
+                if (rp.rs == Code.REGISTER_SUCCESS)
                 {
                     NetworkSystem.UserData.UpdateConnectData(username, password, 1);
                 }
             }
             else
             {
-                callback(-1);
+                callback(Code.CONNECTION_ERROR);
             }
         }
     }
@@ -99,7 +99,7 @@ public class ConnectAPI : MonoBehaviour
             }
             else
             {
-                callback(-1);
+                callback(Code.CONNECTION_ERROR);
             }
         }
     }
@@ -228,14 +228,14 @@ public class ConnectAPI : MonoBehaviour
             if (string.IsNullOrEmpty(w.error))
             {
                 Response rp = JsonUtility.FromJson<Response>(w.text);
-                LeaderboardCombatJSON lb = null;
+                LeaderboardCombatJSON combat = null;
                 bool report = false;
                 if (rp.rs == Code.EXECUTE_SUCCESS)
                 {
-                    lb = JsonUtility.FromJson<LeaderboardCombatJSON>(rp.msg);
+                    combat = JsonUtility.FromJson<LeaderboardCombatJSON>(rp.msg);
                     report = true;
                 }
-                callback(report, lb);
+                callback(report, combat);
                 HelperSystem.Log.LogNormal("full report " + w.text);
             }
             else

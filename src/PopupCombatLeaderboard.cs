@@ -41,7 +41,7 @@ public class PopupCombatLeaderboard : sPopup
 
         // Only code 1007 is treated as a successful upload; every other code closes the popup and
         // shows the failure dialog.
-        if ( code == 1007 )
+        if ( code == ConnectAPI.Code.EXECUTE_SUCCESS )
         {
             // The hash is stored only after a successful upload, so a failed upload leaves the
             // next attempt to upload again.
@@ -56,7 +56,7 @@ public class PopupCombatLeaderboard : sPopup
         }
     }
 
-    private void OnRequestMMRMatchCallback( bool success, LeaderboardCombatJSON lbjson )
+    private void OnRequestMMRMatchCallback( bool success, LeaderboardCombatJSON matchJson )
     {
         UISystem.ClosePopup<PopupLoading>();
 
@@ -64,12 +64,12 @@ public class PopupCombatLeaderboard : sPopup
 
         if ( success )
         {
-            var lbc = new LeaderboardCombat( lbjson );
+            var combat = new LeaderboardCombat( matchJson );
             var popupCombat = UISystem.ShowPopup<PopupCombat>();
-            popupCombat.LoadCombat( lbc, lbjson.mymmr, lbjson.opmmr );
+            popupCombat.LoadCombat( combat, matchJson.mymmr, matchJson.opmmr );
             // Tab index 2 of the tower panel is assumed to be the MMR battle tab.
             var tabMMR = UISystem.GetPanel<PanelForgottenTower>().GetTab<TabForgottenTowerMMRBattle>( 2 );
-            tabMMR.MarkSelectedOppAsDead( lbc.isWin );
+            tabMMR.MarkSelectedOppAsDead( combat.isWin );
         }
         else
         {
@@ -118,18 +118,18 @@ public class LeaderboardCombat
         /// inf must hold at least 7 values, read in this fixed order; fewer throws
         /// IndexOutOfRangeException.
         /// </summary>
-        public UnitStat(LeaderboardCombatJSON.HeroInfo hinfo)
+        public UnitStat(LeaderboardCombatJSON.HeroInfo heroInfo)
         {
-            name = hinfo.hname;
-            level = hinfo.ilvl;
+            name = heroInfo.hname;
+            level = heroInfo.ilvl;
             int i = 0;
-            minDamage = hinfo.inf[ i++ ];
-            maxDamage = hinfo.inf[ i++ ];
-            defense = hinfo.inf[ i++ ];
-            hp = hinfo.inf[ i++ ];
-            attackRating = hinfo.inf[ i++ ];
-            attackSpeed = hinfo.inf[ i++ ];
-            criticalChance = hinfo.inf[ i++ ];
+            minDamage = heroInfo.inf[ i++ ];
+            maxDamage = heroInfo.inf[ i++ ];
+            defense = heroInfo.inf[ i++ ];
+            hp = heroInfo.inf[ i++ ];
+            attackRating = heroInfo.inf[ i++ ];
+            attackSpeed = heroInfo.inf[ i++ ];
+            criticalChance = heroInfo.inf[ i++ ];
         }
     }
 
@@ -149,18 +149,18 @@ public class LeaderboardCombat
         /// <summary>
         /// Reads 10 consecutive ints from startIndex; flags count as true only when exactly 1.
         /// </summary>
-        public CombatTurn(int[] arr, int startIndex)
+        public CombatTurn(int[] log, int startIndex)
         {
-            attacker = arr[ startIndex++ ];
-            defender = arr[ startIndex++ ];
-            turnNumb = arr[ startIndex++ ];
-            isTurnDouble = arr[ startIndex++ ] == 1;
-            regenRate = arr[ startIndex++ ];
-            isAttackHit = arr[ startIndex++ ] == 1;
-            isAttackCritical = arr[ startIndex++ ] == 1;
-            damage = arr[ startIndex++ ];
-            damageReduce = arr[ startIndex++ ];
-            killed = arr[ startIndex ];
+            attacker = log[ startIndex++ ];
+            defender = log[ startIndex++ ];
+            turnNumb = log[ startIndex++ ];
+            isTurnDouble = log[ startIndex++ ] == 1;
+            regenRate = log[ startIndex++ ];
+            isAttackHit = log[ startIndex++ ] == 1;
+            isAttackCritical = log[ startIndex++ ] == 1;
+            damage = log[ startIndex++ ];
+            damageReduce = log[ startIndex++ ];
+            killed = log[ startIndex ];
         }
     }
 

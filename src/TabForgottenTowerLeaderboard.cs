@@ -57,7 +57,7 @@ public class TabForgottenTowerLeaderboard : sTab
     private void OnGetTop10MMRCallback(int code)
     {
         // Only code 1007 is handled as success; any other code shows the retry message.
-        if (code == 1007)
+        if (code == ConnectAPI.Code.EXECUTE_SUCCESS)
         {
             MMRRankAPI.MMREle[] lb = NetworkSystem.UserData.rankData.datas;
             int uid = NetworkSystem.UserData.connectData.uid;

@@ -143,7 +143,7 @@ public class TabForgottenTowerLogin : sTab
     /// </summary>
     private void OnLoginCallback(int result)
     {
-        if (result == 1005)
+        if (result == ConnectAPI.Code.LOGIN_SUCCESS)
         {
             NetworkSystem.API.GetUserBattleData(OnRetrieveUserBattleDataCallback);
         }
@@ -162,7 +162,7 @@ public class TabForgottenTowerLogin : sTab
     /// </summary>
     private void OnRetrieveUserBattleDataCallback(int result)
     {
-        if (result == 1007)
+        if (result == ConnectAPI.Code.EXECUTE_SUCCESS)
         {
             loginObj.SetActive(false);
             userDataObj.SetActive(true);
@@ -208,10 +208,10 @@ public class TabForgottenTowerLogin : sTab
     public void Register()
     {
         Debug.Log("Register");
-        int un = idField.text.Length;
-        int pw = pwField.text.Length;
+        int usernameLength = idField.text.Length;
+        int passwordLength = pwField.text.Length;
         // Both username and password must be 5 to 15 characters inclusive.
-        if (un < 5 || un > 15 || pw < 5 || pw > 15)
+        if (usernameLength < 5 || usernameLength > 15 || passwordLength < 5 || passwordLength > 15)
         {
             UISystem.ShowPopup<PopupDialog>().ShowMessageDialog(Statement.REGISTER_POPUP_TITLE, Statement.REGISTER_FAIL_UN_PW_LENGTH);
             return;
@@ -219,15 +219,15 @@ public class TabForgottenTowerLogin : sTab
 
         // Must start with a letter, then letters or digits only; with the length check this means
         // 5 to 15 alphanumerics.
-        System.Text.RegularExpressions.Regex unR = new System.Text.RegularExpressions.Regex("^[a-zA-Z][0-9a-zA-Z]+$");
-        if (!unR.IsMatch(idField.text))
+        System.Text.RegularExpressions.Regex usernamePattern = new System.Text.RegularExpressions.Regex("^[a-zA-Z][0-9a-zA-Z]+$");
+        if (!usernamePattern.IsMatch(idField.text))
         {
             UISystem.ShowPopup<PopupDialog>().ShowMessageDialog(Statement.REGISTER_POPUP_TITLE, Statement.REGISTER_FAIL_UN_REQUIREMENT);
             return;
         }
 
-        System.Text.RegularExpressions.Regex pwR = new System.Text.RegularExpressions.Regex("^[0-9a-zA-Z]+$");
-        if (!pwR.IsMatch(pwField.text))
+        System.Text.RegularExpressions.Regex passwordPattern = new System.Text.RegularExpressions.Regex("^[0-9a-zA-Z]+$");
+        if (!passwordPattern.IsMatch(pwField.text))
         {
             UISystem.ShowPopup<PopupDialog>().ShowMessageDialog(Statement.REGISTER_POPUP_TITLE, Statement.REGISTER_FAIL_PW_REQUIREMENT);
             return;
@@ -244,15 +244,15 @@ public class TabForgottenTowerLogin : sTab
     {
         switch (code)
         {
-            case 1002: logText.text = Statement.REGISTER_FAIL_USER_EXIST;
+            case ConnectAPI.Code.REGISTER_USER_EXIST: logText.text = Statement.REGISTER_FAIL_USER_EXIST;
                 break;
-            case 1003:
+            case ConnectAPI.Code.REGISTER_SUCCESS:
                 logText.text = Statement.REGISTER_SUCCESS;
                 Debug.Log ("Experimental log here");
                 UISystem.ShowPopup<PopupDialog>().ShowMessageDialog ("Grinding Quest", "This feature is still in beta so please report to us if you find any bugs by emailing to support@studio.example. Have fun grinding!", null);
                 break;
-            case 1001:
-            case -1:
+            case ConnectAPI.Code.CONNECT_DB_FAILED:
+            case ConnectAPI.Code.CONNECTION_ERROR:
                 logText.text = Statement.CONNECTION_ERROR;
                 break;
         }
@@ -271,7 +271,7 @@ public class TabForgottenTowerLogin : sTab
     {
         UISystem.ClosePopup<PopupLoading>();
         // 1007 counts as success, the same code the battle data request uses.
-        if (code == 1007)
+        if (code == ConnectAPI.Code.EXECUTE_SUCCESS)
         {
             UISystem.ShowPopup<PopupDialog>().ShowMessageDialog("Upload", "Upload data success");
         }

@@ -58,10 +58,10 @@ public class TabForgottenTowerMMRBattle : sTab
         this.curTime = Time.time;
     }
 
-    private void OnRequestMMROpponentCallback(int callback)
+    private void OnRequestMMROpponentCallback(int code)
     {
         
-        if (callback == 1007)
+        if (code == ConnectAPI.Code.EXECUTE_SUCCESS)
         {
             this.unitInfo.ShowSelectHeroMessage();
             MMROpponentData data = NetworkSystem.UserData.oppData;
@@ -72,7 +72,7 @@ public class TabForgottenTowerMMRBattle : sTab
             }
         }
         else {
-            Debug.Log(callback);
+            Debug.Log(code);
             this.unitInfo.ShowConnectionError();
         }
         // The loading popup closes on both the success and the error path.
