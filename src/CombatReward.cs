@@ -53,36 +53,36 @@ public class CombatReward
     {
         if (item is ItemStackableData)
         {
-            ItemStackableData unItem = null;
-            ItemStackableData stItem = null;
+            ItemStackableData existingStack = null;
+            ItemStackableData newStack = null;
             for (int i = 0; i < items.Count; ++i)
             {
                 if (item.TemplateId == items[i].TemplateId)
                 {
-                    unItem = items[i] as ItemStackableData;
+                    existingStack = items[i] as ItemStackableData;
                     
                 }                         
             }
-            if(unItem == null)
+            if(existingStack == null)
             {
                 items.Add(item);
             }
             else
             {
-                stItem = item as ItemStackableData;
-                int qStacked = stItem.quantity;
-                ItemTemplate itp = DatabaseSystem.Get<ItemDatabase>().templateDatabase.GetTemplate(item.TemplateId);
-                if (unItem.quantity < itp.maxQuantity)
+                newStack = item as ItemStackableData;
+                int quantity = newStack.quantity;
+                ItemTemplate template = DatabaseSystem.Get<ItemDatabase>().templateDatabase.GetTemplate(item.TemplateId);
+                if (existingStack.quantity < template.maxQuantity)
                 {
                     
-                    int rest = unItem.AddQuantity(qStacked);
-                    stItem.quantity = rest;
-                    if (stItem.quantity > 0)
-                        items.Add(stItem);
+                    int rest = existingStack.AddQuantity(quantity);
+                    newStack.quantity = rest;
+                    if (newStack.quantity > 0)
+                        items.Add(newStack);
                 }
                 else
                 {
-                    items.Add(stItem);
+                    items.Add(newStack);
                 }                   
             }
         }

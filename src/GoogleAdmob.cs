@@ -29,22 +29,22 @@ public class GoogleAdmob : BaseThirdParty
 		HelperSystem.Log.LogNormal("GA Banner Loading--");
 		// iOS builds use the iOS unit ids, every other platform the Android ones.
 		GA_Banner = new BannerView(BannerId, AdSize.Banner, AdPosition.Bottom);
-		AdRequest request = new AdRequest.Builder().Build();
+		AdRequest bannerRequest = new AdRequest.Builder().Build();
 		GA_Banner.OnAdLoaded += GA_Banner_OnAdLoaded;
 		GA_Banner.OnAdFailedToLoad += GA_Banner_OnAdFailedToLoad;
 		GA_Banner.OnAdClosed += GA_Banner_OnAdClosed;
 		GA_Banner.OnAdOpening += GA_Banner_OnAdOpening;
-		GA_Banner.LoadAd(request);
+		GA_Banner.LoadAd(bannerRequest);
 		// The banner loads hidden and appears only through ShowBanner.
 		GA_Banner.Hide();
 		HelperSystem.Log.LogNormal("GA Iads Loading--");
 		GA_Iad = new InterstitialAd(IadsId);
-		AdRequest request2 = new AdRequest.Builder().Build();
+		AdRequest interstitialRequest = new AdRequest.Builder().Build();
 		GA_Iad.OnAdLoaded += GA_Iad_OnAdLoaded;
 		GA_Iad.OnAdFailedToLoad += GA_Iad_OnAdFailedToLoad;
 		GA_Iad.OnAdClosed += GA_Iad_OnAdClosed;
 		GA_Iad.OnAdOpening += GA_Iad_OnAdOpening;
-		GA_Iad.LoadAd(request2);
+		GA_Iad.LoadAd(interstitialRequest);
 	}
 	private void GA_Iad_OnAdOpening(object sender, EventArgs e)
 	{

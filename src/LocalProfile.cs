@@ -6,10 +6,10 @@ public class LocalProfile : ProfileFactory<LocalUserProfile>
 
     public override void InitProfile()
     {
-        string PREF = PlayerPrefs.GetString(key, string.Empty);
-        if (!string.IsNullOrEmpty(PREF))
+        string savedJson = PlayerPrefs.GetString(key, string.Empty);
+        if (!string.IsNullOrEmpty(savedJson))
         {
-            profile = ProfileFromJSON(PREF);
+            profile = ProfileFromJSON(savedJson);
         }
         else
         {
@@ -27,8 +27,8 @@ public class LocalProfile : ProfileFactory<LocalUserProfile>
     public override void SaveProfile()
     {
         profile.DeObfuscate();
-        string JSON = JsonUtility.ToJson(profile);
-        PlayerPrefs.SetString(key, JSON);
+        string json = JsonUtility.ToJson(profile);
+        PlayerPrefs.SetString(key, json);
         PlayerPrefs.Save();
         // Make obfucation
         profile.Obfuscate();

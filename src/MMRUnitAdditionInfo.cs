@@ -44,14 +44,14 @@ public class MMRUnitAdditionInfo : MonoBehaviour
         else
         {
             builder.Length = 0;
-            MMROpponentData.MMROpponent op = unit.OppData;
-            builder.Append("MMR: ").AppendLine(op.mmr.ToString());
-            builder.Append("Total: ").AppendLine(op.total.ToString());
-            builder.Append("Win: ").AppendLine(op.win.ToString());
+            MMROpponentData.MMROpponent opponent = unit.OppData;
+            builder.Append("MMR: ").AppendLine(opponent.mmr.ToString());
+            builder.Append("Total: ").AppendLine(opponent.total.ToString());
+            builder.Append("Win: ").AppendLine(opponent.win.ToString());
             // Losses are worked out as total minus wins, so draws, if any, are counted as losses.
-            builder.Append("Lose: ").AppendLine((op.total - op.win).ToString());
+            builder.Append("Lose: ").AppendLine((opponent.total - opponent.win).ToString());
             // A zero total shows 0 rather than dividing; 3 wins of 4 shows 75.00.
-            builder.Append("Winrate : ").Append(op.total == 0 ? "0" : string.Format("{0:F2}", (op.win *100f)/ op.total)).AppendLine("%");
+            builder.Append("Winrate : ").Append(opponent.total == 0 ? "0" : string.Format("{0:F2}", (opponent.win *100f)/ opponent.total)).AppendLine("%");
             content.text = builder.ToString();
         }
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NetworkSystem : SU_SingletonSystem<NetworkSystem>
 {
-    private InventorySerializer inv;
+    private InventorySerializer inventorySerializer;
     [SerializeField] private ConnectAPI api;
     private UserNetworkData userData;
 
@@ -10,7 +10,7 @@ public class NetworkSystem : SU_SingletonSystem<NetworkSystem>
     {
         get
         {
-            return NetworkSystem.Instance.inv;
+            return NetworkSystem.Instance.inventorySerializer;
         }
     }
 
@@ -33,7 +33,7 @@ public class NetworkSystem : SU_SingletonSystem<NetworkSystem>
     public override void StartSystem()
     {
         base.StartSystem();
-        inv = new InventorySerializer();
+        inventorySerializer = new InventorySerializer();
         userData = new UserNetworkData();
     }
 }

@@ -42,38 +42,38 @@ public class PanelChest : sPanel
 
     public void Refresh()
     {
-        SpecialChestDatabase sp = DatabaseSystem.Get<RewardDatabase>().SpecialChest;
+        SpecialChestDatabase specialChest = DatabaseSystem.Get<RewardDatabase>().SpecialChest;
         GameData gameData = GameSystem.gameData;
 
-        if (gameData.gold >= sp.NormalChestPrice)
+        if (gameData.gold >= specialChest.NormalChestPrice)
         {
-            normalChestRequire.text = string.Format("<color=yellow>{0}</color>", sp.NormalChestPrice);
+            normalChestRequire.text = string.Format("<color=yellow>{0}</color>", specialChest.NormalChestPrice);
         }
         else
         {
-            normalChestRequire.text = string.Format("<color=red>{0}</color>", sp.NormalChestPrice);
+            normalChestRequire.text = string.Format("<color=red>{0}</color>", specialChest.NormalChestPrice);
         }
 
         // The count turns red only when no soul chests are left.
-        if (sp.currentSoulChestCount > 0)
+        if (specialChest.currentSoulChestCount > 0)
         {
-            soulChestCurrentCount.text = string.Format("{0}/{1}", sp.currentSoulChestCount, sp.MaxSoulChest);
+            soulChestCurrentCount.text = string.Format("{0}/{1}", specialChest.currentSoulChestCount, specialChest.MaxSoulChest);
         }
         else
         {
-            soulChestCurrentCount.text = string.Format("<color=red>{0}</color>/{1}", sp.currentSoulChestCount, sp.MaxSoulChest);
+            soulChestCurrentCount.text = string.Format("<color=red>{0}</color>/{1}", specialChest.currentSoulChestCount, specialChest.MaxSoulChest);
         }
 
-        soulChestCurrentMonster.text = sp.currentSoulCountString;
+        soulChestCurrentMonster.text = specialChest.currentSoulCountString;
 
 
-        if (gameData.gem >= sp.GemChestPrice)
+        if (gameData.gem >= specialChest.GemChestPrice)
         {
-            gemChestRequire.text = string.Format("<color=aqua>{0}</color>", sp.GemChestPrice);
+            gemChestRequire.text = string.Format("<color=aqua>{0}</color>", specialChest.GemChestPrice);
         }
         else
         {
-            gemChestRequire.text = string.Format("<color=red>{0}</color>", sp.GemChestPrice);
+            gemChestRequire.text = string.Format("<color=red>{0}</color>", specialChest.GemChestPrice);
         }
     }
 
@@ -82,24 +82,24 @@ public class PanelChest : sPanel
     /// </summary>
     private void Update()
     {
-        SpecialChestDatabase sp = DatabaseSystem.Get<RewardDatabase>().SpecialChest;
-        if (sp.gemChestCurrentSecond <= 0)
+        SpecialChestDatabase specialChest = DatabaseSystem.Get<RewardDatabase>().SpecialChest;
+        if (specialChest.gemChestCurrentSecond <= 0)
         {
             gemChestTimeRequire.text = "Available";
         }
         else
         {
-            gemChestTimeRequire.text = string.Format("Avaiable in {0}:{1:00}", sp.gemChestCurrentSecond / 60, sp.gemChestCurrentSecond % 60);
+            gemChestTimeRequire.text = string.Format("Avaiable in {0}:{1:00}", specialChest.gemChestCurrentSecond / 60, specialChest.gemChestCurrentSecond % 60);
         }
     }
 
     /// <summary>
     /// The chest index is passed straight to the info popup, which does the actual opening.
     /// </summary>
-    public void OpenChest(int chestOpen)
+    public void OpenChest(int chestIndex)
     {
 
-        UISystem.ShowPopup<PopupChestInfo>().LoadChest(chestOpen);
+        UISystem.ShowPopup<PopupChestInfo>().LoadChest(chestIndex);
         
     }
 

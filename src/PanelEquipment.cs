@@ -25,8 +25,8 @@ using UnityEngine;
         {
 
         ItemEquipmentData.Builder builder = new ItemEquipmentData.Builder();
-        ItemPropertyValue[] ex = new ItemPropertyValue[] { new ItemPropertyValue(ItemStat.MAX_DAMAGE_POINT, 10), new ItemPropertyValue(ItemStat.ATTACK_RATING_POINT, 55), new ItemPropertyValue(ItemStat.HITPOINT_POINT, 90) };
-        builder.CreateItem().SetItemLevel(3).SetItemGrade(1).SetTemplateId(1).SetBaseProperties(new ItemPropertyValue[] { new ItemPropertyValue(ItemStat.MIN_DAMAGE_POINT, 5) }).SetExtraProperties(ex);
+        ItemPropertyValue[] extraProperties = new ItemPropertyValue[] { new ItemPropertyValue(ItemStat.MAX_DAMAGE_POINT, 10), new ItemPropertyValue(ItemStat.ATTACK_RATING_POINT, 55), new ItemPropertyValue(ItemStat.HITPOINT_POINT, 90) };
+        builder.CreateItem().SetItemLevel(3).SetItemGrade(1).SetTemplateId(1).SetBaseProperties(new ItemPropertyValue[] { new ItemPropertyValue(ItemStat.MIN_DAMAGE_POINT, 5) }).SetExtraProperties(extraProperties);
         Debug.Log(UISystem.ShowPopup<PopupEquipmentItemInfo>() == null);
         UISystem.ShowPopup<PopupEquipmentItemInfo>().LoadItem(builder.Build());
     }

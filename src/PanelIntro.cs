@@ -13,7 +13,7 @@ public class PanelIntro : sDefaultPanel
     [SerializeField]
     private Image logo;
 
-    Coroutine cour;
+    Coroutine flashTextCoroutine;
 
     public override void Init()
     {
@@ -64,7 +64,7 @@ public class PanelIntro : sDefaultPanel
         }
 
         // Flashing runs for the panel's life and is never stopped here.
-        cour = StartCoroutine(FlashText());
+        flashTextCoroutine = StartCoroutine(FlashText());
 
         loadingText.text = "Loading Monsters...";
         yield return Utils.Yielder.GetTimeYielder(1);
@@ -90,29 +90,29 @@ public class PanelIntro : sDefaultPanel
         float sideSpeed = 1.3f;
         int side = 1;
 
-        Color c = Color.white;
+        Color textColor = Color.white;
 
-        c.a = 0;
+        textColor.a = 0;
 
         while (true)
         {
             if (side == 1)
             {
-                if (c.a > 1)
+                if (textColor.a > 1)
                 {
                     side = -1;
                 }
             }
             else
             {
-                if (c.a < 0.5f)
+                if (textColor.a < 0.5f)
                 {
                     side = 1;
                 }
             }
 
-            c.a += side * sideSpeed * Time.deltaTime;
-            loadingText.color = c;
+            textColor.a += side * sideSpeed * Time.deltaTime;
+            loadingText.color = textColor;
 
             yield return Utils.Yielder.waitForEndOfFrame;
         }

@@ -426,10 +426,10 @@ public class PopupCombat : sPopup
             HeroData heroData = hero.GetOriginalData() as HeroData;
             ItemData itemData;
             TreasureItemChance treasureItemChance;
-            MonsterChestDatabase mcDatabase = DatabaseSystem.Get<RewardDatabase>().Treasures;
-            ItemDatabase iDatabase = DatabaseSystem.Get<ItemDatabase>();
-            ItemTemplate itp;
-            ItemType tpType;
+            MonsterChestDatabase chestDatabase = DatabaseSystem.Get<RewardDatabase>().Treasures;
+            ItemDatabase itemDatabase = DatabaseSystem.Get<ItemDatabase>();
+            ItemTemplate template;
+            ItemType itemType;
 
 
             int expAdd = monsterData.exp;
@@ -442,12 +442,12 @@ public class PopupCombat : sPopup
             float luckRate = 1000 + heroData.LuckRate;
             float dropRate;
             float currentDropRate = luckRate;
-            int itemId;
+            int itemLevel;
             // One item allowed per 40 monster levels: level 85 allows 3.
             int itemLimit = monster.level / 40 + 1;
             for (int i = 0; i < treasureIds.Length; ++i)
             {
-                treasureChest = mcDatabase.GetTreasureChest(treasureIds[i]);
+                treasureChest = chestDatabase.GetTreasureChest(treasureIds[i]);
               
                 dropRate = Random.Range(0f, 2000f);
                 if (dropRate < currentDropRate)
@@ -456,22 +456,22 @@ public class PopupCombat : sPopup
                     // An empty chest roll ends all further drops for this fight.
                     if (treasureItemChance == null)
                         break;
-                    itp = iDatabase.templateDatabase.GetTemplate(treasureItemChance.itemId);
-                    tpType = iDatabase.typeDatabase.GetType(itp.typeId);
+                    template = itemDatabase.templateDatabase.GetTemplate(treasureItemChance.itemId);
+                    itemType = itemDatabase.typeDatabase.GetType(template.typeId);
 
-                    if (tpType.stackable)
+                    if (itemType.stackable)
                     {
                         if (treasureItemChance.ScaleWithLevel > 0)
-                            itemData = new ItemStackableData(itp.templateId, 1, treasureItemChance.quantity * (monster.level/ treasureItemChance.ScaleWithLevel + 1));
+                            itemData = new ItemStackableData(template.templateId, 1, treasureItemChance.quantity * (monster.level/ treasureItemChance.ScaleWithLevel + 1));
                         else
-                            itemData = new ItemStackableData(itp.templateId, 1, treasureItemChance.quantity);
+                            itemData = new ItemStackableData(template.templateId, 1, treasureItemChance.quantity);
                     }
                     else
                     {
-                        itemId = monster.level + treasureItemChance.level;
+                        itemLevel = monster.level + treasureItemChance.level;
                         // Keeps the forge level within 1..55.
-                        itemId = Mathf.Clamp(itemId, 1, 55);
-                        itemData = DatabaseSystem.Get<RewardDatabase>().ItemGenerator.ForgeItemFromMonster(itp.templateId, itemId, heroData.LuckRate);
+                        itemLevel = Mathf.Clamp(itemLevel, 1, 55);
+                        itemData = DatabaseSystem.Get<RewardDatabase>().ItemGenerator.ForgeItemFromMonster(template.templateId, itemLevel, heroData.LuckRate);
                     }
                     goldAdd += treasureChest.gold * (monster.level / 6 + 1);
                     gemAdd += treasureChest.gem;
@@ -486,8 +486,8 @@ public class PopupCombat : sPopup
             }
 
             // ExpRate 250 turns 100 exp into 125; the cast truncates.
-            expAdd = (int)((1000 + heroData.ExpRate) * expAdd * 1f / 1000f);
-            goldAdd = (int)((1000 + heroData.GoldRate) * goldAdd * 1f / 1000f);
+            expAdd = (int)((1000 + heroData.ExpRate) * expAdd / 1000f);
+            goldAdd = (int)((1000 + heroData.GoldRate) * goldAdd / 1000f);
 
             reward.expAdd += expAdd;
             reward.goldAdd += goldAdd;
@@ -537,23 +537,23 @@ public class PopupCombat : sPopup
     /// Replays precomputed turns; HP comes from the record, and the result popup follows after the
     /// last turn.
     /// </summary>
-    IEnumerator LeaderboardCombatCoroutine(LeaderboardCombat lb, int mymmr, int opmmr)
+    IEnumerator LeaderboardCombatCoroutine(LeaderboardCombat leaderboardCombat, int mymmr, int opmmr)
     {
         UISystem.TemporaryHidePanel(true);
         hero.animator.gameObject.SetActive(true);
         monster.animator.gameObject.SetActive(true);
 
-        hero.SetMaxHp(lb.attacker.hp);
-        monster.SetMaxHp(lb.defender.hp);
+        hero.SetMaxHp(leaderboardCombat.attacker.hp);
+        monster.SetMaxHp(leaderboardCombat.defender.hp);
 
         yield return Yielder.GetTimeYielder(0.25f);
         uiLoader.LoadTurn(0);
-        for (int i = 0; i < lb.combatTurns.Length; ++i)
+        for (int i = 0; i < leaderboardCombat.combatTurns.Length; ++i)
         {
-            yield return LeaderboardUnitTurn(lb.combatTurns[i]);
+            yield return LeaderboardUnitTurn(leaderboardCombat.combatTurns[i]);
         }
 
-        if (lb.isWin)
+        if (leaderboardCombat.isWin)
         {
             reward.Clear();
             UISystem.ShowPopup<PopupCombatResult>().ShowMMRResult(true, mymmr, opmmr);
@@ -565,7 +565,7 @@ public class PopupCombat : sPopup
 
         int myDamage;
         int opDamage;
-        lb.CalculateDamage(out myDamage, out opDamage);
+        leaderboardCombat.CalculateDamage(out myDamage, out opDamage);
         UISystem.ShowPopup<PopupCombatResult>().ShowDamageResult(myDamage, opDamage);
     }
 

@@ -58,7 +58,7 @@ public class PopupCombatResult : sPopup
     [SerializeField]
     private float adsTimeCooldown;
 
-    private int saved;
+    private int lastAdsTime;
 
     public override void Init()
     {
@@ -251,9 +251,9 @@ public class PopupCombatResult : sPopup
         {
             // The ad popup appears after wins only, and at most once per adsTimeCooldown of
             // session time.
-            if (UISystem.Instance.GetSessionTime() - saved > adsTimeCooldown)
+            if (UISystem.Instance.GetSessionTime() - lastAdsTime > adsTimeCooldown)
             {
-                saved = UISystem.Instance.GetSessionTime();
+                lastAdsTime = UISystem.Instance.GetSessionTime();
                 UISystem.ShowPopup<PopupAds>();
             }
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PopupConfigFiltering : sPopup
 {
-	private EquipmentItemFilter curSort;
+	private EquipmentItemFilter equipmentFilter;
 	private IFilterCallback callback;
 
 	[SerializeField] private UIFilterToggle typeFilter;
@@ -17,10 +17,10 @@ public class PopupConfigFiltering : sPopup
 	/// Only the type toggle is loaded from the given filter; grade and rarity keep their current
 	/// state.
 	/// </summary>
-	public void Load(EquipmentItemFilter sort, IFilterCallback callback)
+	public void Load(EquipmentItemFilter filter, IFilterCallback callback)
 	{
-		this.curSort = sort;
-		this.typeFilter.Load(sort.typeFilter);
+		this.equipmentFilter = filter;
+		this.typeFilter.Load(filter.typeFilter);
 		this.callback = callback;
 	}
 
@@ -39,10 +39,10 @@ public class PopupConfigFiltering : sPopup
 	/// </summary>
 	public void ApplyFilter()
 	{
-		this.curSort.typeFilter = this.typeFilter.GetValue;
-		this.curSort.rarityFilter = this.rarityFilter.GetValue;
-		this.curSort.minGradeFilter = this.gradeFilter.Min;
-		this.curSort.maxGradeFilter = this.gradeFilter.Max;
+		this.equipmentFilter.typeFilter = this.typeFilter.GetValue;
+		this.equipmentFilter.rarityFilter = this.rarityFilter.GetValue;
+		this.equipmentFilter.minGradeFilter = this.gradeFilter.Min;
+		this.equipmentFilter.maxGradeFilter = this.gradeFilter.Max;
 		this.callback.Reload();
 		this.Close();
 	}

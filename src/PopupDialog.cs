@@ -30,7 +30,7 @@ public class PopupDialog : sPopup
     /// <summary>
     /// A null button label falls back to "OK"; an empty string is shown as it is.
     /// </summary>
-    public void ShowMessageDialog(string header, string content, string msgDialogContent = null)
+    public void ShowMessageDialog(string header, string content, string buttonText = null)
     {
         msgDialog.SetActive( true );
         optDialog.SetActive( false );
@@ -38,7 +38,7 @@ public class PopupDialog : sPopup
         this.header.text = header;
         this.content.text = content;
 
-        msgDialogBtnText.text = (msgDialogContent == null) ? msgDialogBtnTextDefault : msgDialogContent;
+        msgDialogBtnText.text = (buttonText == null) ? msgDialogBtnTextDefault : buttonText;
     }
 
     /// <summary>

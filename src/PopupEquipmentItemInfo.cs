@@ -57,37 +57,37 @@ public class PopupEquipmentItemInfo : sPopup
         nameBuilder.Length = 0;
 
 		var db = DatabaseSystem.Get<ItemDatabase>();
-		var temp = db.templateDatabase.GetTemplate( data.TemplateId ); 
-		var itemType = db.typeDatabase.GetType( temp.typeId );
-		var myStats = db.statDatabase;
+		var template = db.templateDatabase.GetTemplate( data.TemplateId ); 
+		var itemType = db.typeDatabase.GetType( template.typeId );
+		var statDatabase = db.statDatabase;
 		var rarityData = db.itemUIDatabase.GetRarity( data.extraOptionCount );
-		int Lvl = data.ILevel;
-		int grd = data.IGrade;
+		int level = data.ILevel;
+		int grade = data.IGrade;
 
 		// Grade 8 and above shows "Max" instead of the +level.
-		if ( grd >= 8 )
+		if ( grade >= 8 )
 		{
 			itemLevelTxt.text = "Max"; 
         }
 		else
 		{
-			itemLevelTxt.text = string.Format( "+{0}", Lvl ); 
+			itemLevelTxt.text = string.Format( "+{0}", level ); 
 		}	
-		itemGradeTxt.text = string.Format( "Grade: <color=green>{0}</color>", grd );
+		itemGradeTxt.text = string.Format( "Grade: <color=green>{0}</color>", grade );
         itemRarityTxt.text = string.Format( "Rarity: <color={0}>{1}</color>", rarityData.rarityHexColor, rarityData.rarityName );
         itemTypeText.text = itemType.name;
 
         itemGradeIcon.sprite = rarityData.border;
-        itemPropertyBG.sprite = db.itemUIDatabase.GetGradeIcon( grd );
+        itemPropertyBG.sprite = db.itemUIDatabase.GetGradeIcon( grade );
 
 		// Grade contributes 10 levels each, e.g. level 3 grade 2 gives basePrice + 13 *
 		// goldPerLevel.
-		var price = temp.basePrice + ( data.ILevel + ( data.IGrade - 1 ) * 10 ) * temp.goldPerLevel;
+		var price = template.basePrice + ( data.ILevel + ( data.IGrade - 1 ) * 10 ) * template.goldPerLevel;
 		itemPriceText.text = price.ToString();
 
-		if (!string.IsNullOrEmpty(temp.description))
+		if (!string.IsNullOrEmpty(template.description))
 		{
-            statBuilder.AppendLine( temp.description );
+            statBuilder.AppendLine( template.description );
         }
         
         statBuilder.AppendLine( "Information: " );
@@ -98,45 +98,45 @@ public class PopupEquipmentItemInfo : sPopup
         nameBuilder.Append( string.Format( "<color={0}>", rarityData.rarityHexColor ) );
 
         ItemStatInfo stat;
-        foreach(var anPro in data.basePs)
+        foreach(var property in data.basePs)
         {
-            stat = myStats.GetStat( anPro.propertyId );
-            var des = stat.GetPropertyDescription( anPro.value );
-            statBuilder.AppendLine( string.Format( "<color=#565656>{0}</color>", des ) );
+            stat = statDatabase.GetStat( property.propertyId );
+            var description = stat.GetPropertyDescription( property.value );
+            statBuilder.AppendLine( string.Format( "<color=#565656>{0}</color>", description ) );
         }
         
         if (data.hasExtraProperty())
         {
-            foreach ( var an in data.extraPs )
+            foreach ( var property in data.extraPs )
             {
-                stat = myStats.GetStat( an.propertyId );
-                var des = stat.GetPropertyDescription( an.value );
-                statBuilder.AppendLine( string.Format("<color=#003399>{0}</color>", des ) );
+                stat = statDatabase.GetStat( property.propertyId );
+                var description = stat.GetPropertyDescription( property.value );
+                statBuilder.AppendLine( string.Format("<color=#003399>{0}</color>", description ) );
             }
 
             // Affixes from extra properties prefix the base name, each followed by a space.
-            foreach (var an in data.extraPs)
+            foreach (var property in data.extraPs)
             {
-                stat = myStats.GetStat(an.propertyId);
-                if (!string.IsNullOrEmpty(stat.GetAffixes(an.value)))
+                stat = statDatabase.GetStat(property.propertyId);
+                if (!string.IsNullOrEmpty(stat.GetAffixes(property.value)))
                 {
-                    nameBuilder.Append(stat.GetAffixes(an.value));
+                    nameBuilder.Append(stat.GetAffixes(property.value));
                     nameBuilder.Append(" ");
                 }
             }
-            nameBuilder.Append( temp.baseName );
+            nameBuilder.Append( template.baseName );
             nameBuilder.Append( "</color>" );
             itemNameTxt.text = nameBuilder.ToString();
         }
         else
         {
             
-            itemNameTxt.text = temp.baseName;
+            itemNameTxt.text = template.baseName;
         }
 
         itemDescription.text = statBuilder.ToString();
 
-		itemIcon.sprite = temp.GetItemIconAtGrade(grd);
+		itemIcon.sprite = template.GetItemIconAtGrade(grade);
 
 		this.data = data;
 		lockObj.SetActive( data.IsLocked );
@@ -147,34 +147,34 @@ public class PopupEquipmentItemInfo : sPopup
 		statBuilder.Length = 0;
 
 		var db = DatabaseSystem.Get<ItemDatabase>();
-		var temp = db.templateDatabase.GetTemplate( data.TemplateId ); 
+		var template = db.templateDatabase.GetTemplate( data.TemplateId ); 
 		
-		var myStats = db.statDatabase;
+		var statDatabase = db.statDatabase;
 
 		ItemStatInfo stat;
 
-		itemNameTxt.text = temp.baseName; 
+		itemNameTxt.text = template.baseName; 
 
 		// This overload derives both values from ILevel alone, e.g. ILevel 23 gives +3 at grade 3.
-		int Lvl = data.ILevel % 10;
-		int grd = data.ILevel / 10 + 1;
+		int level = data.ILevel % 10;
+		int grade = data.ILevel / 10 + 1;
 
-		itemLevelTxt.text = string.Format( "+{0}", Lvl );
-		itemGradeTxt.text = string.Format( "Grade: <color=green>{0}</color>", grd );
+		itemLevelTxt.text = string.Format( "+{0}", level );
+		itemGradeTxt.text = string.Format( "Grade: <color=green>{0}</color>", grade );
 
 		if (data is ItemEquipmentData)
 		{
-			var dat = data as ItemEquipmentData;
-			foreach ( var an in dat.extraPs )
+			var equipmentData = data as ItemEquipmentData;
+			foreach ( var property in equipmentData.extraPs )
 			{
-				stat = myStats.GetStat( an.propertyId );
-				statBuilder.AppendLine( string.Format( stat.statFormat, an.value ) );
+				stat = statDatabase.GetStat( property.propertyId );
+				statBuilder.AppendLine( string.Format( stat.statFormat, property.value ) );
 			}
 		}
 
 		itemDescription.text = statBuilder.ToString();
 
-		itemIcon.sprite = temp.GetItemIconAtGrade(grd);
+		itemIcon.sprite = template.GetItemIconAtGrade(grade);
 
 		this.data = data as ItemEquipmentData;
 		lockObj.SetActive( data.IsLocked );

@@ -90,11 +90,11 @@ public class PopupInventoryItemInfo : sPopup
 		int iLevel = data.ILevel;
 		// The grade is derived from the item level in steps of 10. For example, ILevel 0–9 gives
 		// grade 1 and ILevel 25 gives grade 3.
-		int num = iLevel / 10 + 1;
+		int grade = iLevel / 10 + 1;
 		itemNameTxt.text = template.baseName;
 		// For stackables the level field shows the stack quantity.
 		itemLevelTxt.text = data.quantity.ToString();
-		itemGradeTxt.text = string.Format("Grade: <color=green>{0}</color>", num);
+		itemGradeTxt.text = string.Format("Grade: <color=green>{0}</color>", grade);
 		// The sell price counts at most maxQuantity units. For example, 120 items with a max of 99
 		// at base price 5 sell for 495.
 		if (data.quantity > template.maxQuantity)
@@ -108,7 +108,7 @@ public class PopupInventoryItemInfo : sPopup
 		itemPriceText.text = itemPrice.ToString();
 		statBuilder.AppendLine(template.description);
 		itemDescription.text = statBuilder.ToString();
-		itemIcon.sprite = template.GetItemIconAtGrade(num);
+		itemIcon.sprite = template.GetItemIconAtGrade(grade);
 		this.data = data;
 		// Stackable items cannot be equipped.
 		buttonUse.SetActive(value: false);
@@ -164,18 +164,18 @@ public class PopupInventoryItemInfo : sPopup
 			statBuilder.AppendLine("Extra Stats :");
 			foreach (ItemPropertyValue extraP in data.extraPs)
 			{
-				ItemStatInfo stat2 = statDatabase.GetStat(extraP.propertyId);
-				string propertyDescription2 = stat2.GetPropertyDescription(extraP.value);
-				statBuilder.AppendLine($"<color=#003399>{propertyDescription2}</color>");
+				ItemStatInfo stat = statDatabase.GetStat(extraP.propertyId);
+				string propertyDescription = stat.GetPropertyDescription(extraP.value);
+				statBuilder.AppendLine($"<color=#003399>{propertyDescription}</color>");
 			}
 			// The second pass over the extras builds the name prefix. Only stats that return a
 			// non-empty affix contribute a word.
-			foreach (ItemPropertyValue extraP2 in data.extraPs)
+			foreach (ItemPropertyValue extraP in data.extraPs)
 			{
-				ItemStatInfo stat3 = statDatabase.GetStat(extraP2.propertyId);
-				if (!string.IsNullOrEmpty(stat3.GetAffixes(extraP2.value)))
+				ItemStatInfo stat = statDatabase.GetStat(extraP.propertyId);
+				if (!string.IsNullOrEmpty(stat.GetAffixes(extraP.value)))
 				{
-					nameBuilder.Append(stat3.GetAffixes(extraP2.value));
+					nameBuilder.Append(stat.GetAffixes(extraP.value));
 					nameBuilder.Append(" ");
 				}
 			}
@@ -201,8 +201,8 @@ public class PopupInventoryItemInfo : sPopup
 	{
 		if (data is ItemEquipmentData)
 		{
-			ItemEquipmentData data = this.data as ItemEquipmentData;
-			if (GameSystem.gameData.Inventory.ReplaceEquipItem(data))
+			ItemEquipmentData equipment = data as ItemEquipmentData;
+			if (GameSystem.gameData.Inventory.ReplaceEquipItem(equipment))
 			{
 				isModified = true;
 			}

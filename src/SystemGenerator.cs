@@ -27,22 +27,22 @@ public class SystemGenerator : MonoBehaviour
 		if (!isInitSystem)
 		{
 			isInitSystem = true;
-			GameObject[] ss = Resources.LoadAll<GameObject>("Systems");
-			GameObject cs;
-			ISystem s;
-			foreach (var item in ss)
+			GameObject[] prefabs = Resources.LoadAll<GameObject>("Systems");
+			GameObject created;
+			ISystem system;
+			foreach (var item in prefabs)
 			{
-				cs = Instantiate(item);
-				s = cs.GetComponent<ISystem>();
-				if (s != null)
+				created = Instantiate(item);
+				system = created.GetComponent<ISystem>();
+				if (system != null)
 				{
-					systems.Add(s);
-					s.StartSystem();
+					systems.Add(system);
+					system.StartSystem();
 				}
 				else
 				{
 					// Prefabs without an ISystem component are removed right after creation.
-					Destroy(cs);
+					Destroy(created);
 				}
 			}
 			Resources.UnloadUnusedAssets();  // nay nguy hiem day :D

@@ -181,12 +181,12 @@ public class Test : MonoBehaviour {
         {
             attacker.level = 45;
             defender.level = 50;
-            int on = 400;
+            int evasionBonus = 400;
 
             for (int i = 0; i < sampleCount; ++i) {
                 if (AttackHit(
                     attacker.level, attacker.AttackRating,
-                    defender.level, defender.Evasion + on
+                    defender.level, defender.Evasion + evasionBonus
                     )) {
                     hitCount++;
                 }

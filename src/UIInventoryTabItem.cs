@@ -240,7 +240,7 @@ public class UIInventoryTabItem : sTab, InventoryFunc, IFilterCallback
 	{
 		GameInventory inventory = GameSystem.gameData.Inventory;
 		ItemDatabase database = DatabaseSystem.Get<ItemDatabase>();
-		ItemTemplate temp;
+		ItemTemplate template;
 		ItemEquipmentData equip;
 		int totalGoldAdd = 0;
 		int extraSum = 0;
@@ -250,7 +250,7 @@ public class UIInventoryTabItem : sTab, InventoryFunc, IFilterCallback
 			equip = filterList[i];
 			if (inventory.RemoveInventoryItem(equip))
 			{
-				temp = database.templateDatabase.GetTemplate(equip.TemplateId);
+				template = database.templateDatabase.GetTemplate(equip.TemplateId);
 				// Decrement keeps the index on the next element after removal.
 				filterList.RemoveAt(i--);
 
@@ -258,7 +258,7 @@ public class UIInventoryTabItem : sTab, InventoryFunc, IFilterCallback
 				extraSum = ((equip.IGrade - 1) * 10 + equip.ILevel);
 				if (extraSum > 99) extraSum = 99;
 
-				totalGoldAdd += temp.basePrice + extraSum * temp.goldPerLevel;
+				totalGoldAdd += template.basePrice + extraSum * template.goldPerLevel;
 			}
 		}
 

@@ -36,7 +36,7 @@ public class MiscItemFilter
 		return (grade >= minGradeFilter && grade <= maxGradeFilter);
 	}
 
-	public bool IsItemMatchRequirement(ItemStackableData equipData)
+	public bool IsItemMatchRequirement(ItemStackableData itemData)
 	{
 		return true;
 	}
@@ -195,10 +195,10 @@ public class UIInventoryTabMisc : sTab, InventoryFunc
 
 		for (int i = 0; i < miscItems.Count; i++)
 		{
-			ItemStackableData equip = miscItems[i];
-			if (itemFiltering.IsItemMatchRequirement(equip))
+			ItemStackableData miscItem = miscItems[i];
+			if (itemFiltering.IsItemMatchRequirement(miscItem))
 			{
-				filterList.Add(equip);
+				filterList.Add(miscItem);
 			}
 		}
 
@@ -216,26 +216,26 @@ public class UIInventoryTabMisc : sTab, InventoryFunc
 	{
 		GameInventory inventory = GameSystem.gameData.Inventory;
 		ItemDatabase database = DatabaseSystem.Get<ItemDatabase>();
-		ItemTemplate temp;
-		ItemStackableData equip;
+		ItemTemplate template;
+		ItemStackableData miscItem;
 		int totalGoldAdd = 0;
 		for (int i = 0; i < filterList.Count; i++)
 		{
-			equip = filterList[i];
-			if (inventory.RemoveInventoryItem(equip))
+			miscItem = filterList[i];
+			if (inventory.RemoveInventoryItem(miscItem))
 			{
-				temp = database.templateDatabase.GetTemplate(equip.TemplateId);
+				template = database.templateDatabase.GetTemplate(miscItem.TemplateId);
 				filterList.RemoveAt(i--);
 
 				// Paid quantity is capped at the template's maximum: 150 of max 99 at price 3 pays
 				// 297.
-				if (equip.quantity > temp.maxQuantity)
+				if (miscItem.quantity > template.maxQuantity)
 				{
-					totalGoldAdd += temp.maxQuantity * temp.basePrice;
+					totalGoldAdd += template.maxQuantity * template.basePrice;
 				}
 				else
 				{
-					totalGoldAdd += equip.quantity * temp.basePrice;
+					totalGoldAdd += miscItem.quantity * template.basePrice;
 				}
 			}
 		}

@@ -62,28 +62,28 @@ public class UITabAlchemyForgeItem : sTab
         GameInventory inventory = GameSystem.gameData.Inventory;
 
 
-        List<ItemEquipmentData> equippedItemList = inventory.GetEquippedItems();
+        List<ItemEquipmentData> itemList = inventory.GetEquippedItems();
 
         // The equipped list is kept so RefreshItem can tell whether the current item's icon was
         // loaded as equipped.
-        equippedList = equippedItemList;
+        equippedList = itemList;
 
-        for (int i = 0; i < equippedItemList.Count; ++i)
+        for (int i = 0; i < itemList.Count; ++i)
         {
             ItemAlchemyIconUI ui = factory.GetInstance();
             ui.SetCallback(this);
-            ui.LoadItem(equippedItemList[i], true);
+            ui.LoadItem(itemList[i], true);
         }
 
         // The second pass loads the inventory's equip items with the flag false, after all
         // equipped items.
-        equippedItemList = GameSystem.gameData.Inventory.equipItems;
+        itemList = GameSystem.gameData.Inventory.equipItems;
 
-        for (int i = 0; i < equippedItemList.Count; ++i)
+        for (int i = 0; i < itemList.Count; ++i)
         {
             ItemAlchemyIconUI ui = factory.GetInstance();
             ui.SetCallback(this);
-            ui.LoadItem(equippedItemList[i], false);
+            ui.LoadItem(itemList[i], false);
         }
     }
 
@@ -107,15 +107,15 @@ public class UITabAlchemyForgeItem : sTab
         if (item.hasExtraProperty())
         {
 
-            foreach (ItemPropertyValue p in item.extraPs)
+            foreach (ItemPropertyValue property in item.extraPs)
             {
-                ItemStatInfo ps = statDB.GetStat(p.propertyId);
+                ItemStatInfo stat = statDB.GetStat(property.propertyId);
 
                 // Properties whose stat has no name add no affix to the title.
-                if (!string.IsNullOrEmpty(ps.statName))
+                if (!string.IsNullOrEmpty(stat.statName))
                 {
 
-                    textBuilder.Append(ps.GetAffixes(p.value)).Append(" ");
+                    textBuilder.Append(stat.GetAffixes(property.value)).Append(" ");
                 }
             }
 
@@ -169,11 +169,11 @@ public class UITabAlchemyForgeItem : sTab
             // as many base stats as the item.
             for (int i = 0; i < item.basePs.Length; ++i)
             {
-                ItemStatInfo ps = statDB.GetStat(item.basePs[i].propertyId);
+                ItemStatInfo stat = statDB.GetStat(item.basePs[i].propertyId);
                 int value = item.basePs[i].value;
-                TemplateStat basePs = template.baseStats[i];
+                TemplateStat templateStat = template.baseStats[i];
                 textBuilder.AppendLine(string.Format("{0}->(<color=green>+{1}</color> - <color=green>+{2}</color>)",
-                    ps.GetPropertyDescription(value), value + basePs.minPerLevel, value + basePs.maxPerLevel));
+                    stat.GetPropertyDescription(value), value + templateStat.minPerLevel, value + templateStat.maxPerLevel));
             }
 
             // The upgrade cost is looked up by grade, while the enhance cost is looked up by the
@@ -208,18 +208,18 @@ public class UITabAlchemyForgeItem : sTab
     private void LoadRequirement(ItemEnhanceRequirement requirement,int iLevel)
     {
         GameInventory inventory = GameSystem.gameData.Inventory;
-        ItemEnhanceRequirement.Requirement[] rs = requirement.requirements;
+        ItemEnhanceRequirement.Requirement[] requirements = requirement.requirements;
         ItemDatabase itemDatabase = DatabaseSystem.Get<ItemDatabase>();
 
         int count = 0;
         int itemId = 0;
         for (int i = 0; i < itemRequirementUIs.Length; ++i)
         {
-            if (count < rs.Length)
+            if (count < requirements.Length)
             {
                 itemRequirementUIs[i].SetActive(true);
-                itemId = rs[count].stackableId;
-                itemRequirementUIs[i].LoadRequireItem(itemDatabase.templateDatabase.GetTemplate(itemId), inventory.GetCountOfMiscItemWithId(itemId), rs[count].GetRequireStack(iLevel));
+                itemId = requirements[count].stackableId;
+                itemRequirementUIs[i].LoadRequireItem(itemDatabase.templateDatabase.GetTemplate(itemId), inventory.GetCountOfMiscItemWithId(itemId), requirements[count].GetRequireStack(iLevel));
                 count++;
             }
             else
@@ -251,7 +251,7 @@ public class UITabAlchemyForgeItem : sTab
     {
         GameInventory inventory = GameSystem.gameData.Inventory;
         ItemUpgradeRequirement.Requirement mainReq = requirement.GetRequirement(iGrade);
-        ItemUpgradeRequirement.Requirement.ItemInfo[] rs = mainReq.requires;
+        ItemUpgradeRequirement.Requirement.ItemInfo[] requires = mainReq.requires;
 
         ItemDatabase itemDatabase = DatabaseSystem.Get<ItemDatabase>();
 
@@ -259,11 +259,11 @@ public class UITabAlchemyForgeItem : sTab
         int itemId = 0;
         for (int i = 0; i < itemRequirementUIs.Length; ++i)
         {
-            if (count < rs.Length)
+            if (count < requires.Length)
             {
                 itemRequirementUIs[i].SetActive(true);
-                itemId = rs[count].id;
-                itemRequirementUIs[i].LoadRequireItem(itemDatabase.templateDatabase.GetTemplate(itemId), inventory.GetCountOfMiscItemWithId(itemId), rs[count].stack);
+                itemId = requires[count].id;
+                itemRequirementUIs[i].LoadRequireItem(itemDatabase.templateDatabase.GetTemplate(itemId), inventory.GetCountOfMiscItemWithId(itemId), requires[count].stack);
                 count++;
             }
             else

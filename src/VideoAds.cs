@@ -21,11 +21,11 @@ public class VideoAds : BaseThirdParty
 		Vungle.onAdFinishedEvent += Vungle_onAdFinishedEvent;
 		Vungle.adPlayableEvent += Vungle_adPlayableEvent;
 	}
-	private void Vungle_adPlayableEvent(bool obj)
+	private void Vungle_adPlayableEvent(bool playable)
 	{
-		HelperSystem.Log.LogNormal("Vungle ads " + obj);
+		HelperSystem.Log.LogNormal("Vungle ads " + playable);
 	}
-	private void Vungle_onAdFinishedEvent(AdFinishedEventArgs obj)
+	private void Vungle_onAdFinishedEvent(AdFinishedEventArgs args)
 	{
 		onAdComplete();
 	}
