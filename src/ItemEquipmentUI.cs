@@ -25,11 +25,11 @@ public class ItemEquipmentUI : FactoryInstance
 	{
 		if (ItemEquipmentData.isNull(equipment))
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 		else
 		{
-			base.gameObject.SetActive(true);
+			gameObject.SetActive(true);
 			ItemTemplate template = DatabaseSystem.Get<ItemDatabase>().templateDatabase.GetTemplate(equipment.TemplateId);
 			ItemUIDatabase itemUIDatabase = DatabaseSystem.Get<ItemDatabase>().itemUIDatabase;
 			// Border rarity follows the number of extra options, not the grade.
@@ -57,7 +57,7 @@ public class ItemEquipmentUI : FactoryInstance
 	/// </summary>
 	public void LoadItem(ItemStackableData misc)
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		ItemTemplate template = DatabaseSystem.Get<ItemDatabase>().templateDatabase.GetTemplate(misc.TemplateId);
 		ItemUIDatabase itemUIDatabase = DatabaseSystem.Get<ItemDatabase>().itemUIDatabase;
 		ItemRarityInfo rarity = itemUIDatabase.GetRarity(0);
@@ -95,6 +95,6 @@ public class ItemEquipmentUI : FactoryInstance
 	/// </summary>
 	public override void ResetInstance()
 	{
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 	}
 }

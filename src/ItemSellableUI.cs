@@ -17,9 +17,9 @@ public class ItemSellableUI : FactoryInstance
 	private PanelShopTabItemInfo itemInfo;
 	public void Load(SellableItemInfo sellableInfo, PanelShopTabItemInfo itemInfo)
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		// Scale is set here as well, since ResetInstance only clears references.
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 		ItemDatabase itemDatabase = DatabaseSystem.Get<ItemDatabase>();
 		ItemTemplateDatabase templateDatabase = itemDatabase.templateDatabase;
 		ItemTemplate template = templateDatabase.GetTemplate(sellableInfo.itemId);

@@ -22,7 +22,7 @@ public class MonsterSelectUI : FactoryInstance
 	}
 	public void Load(MonsterData monsterData)
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		this.monsterData = monsterData;
 		monsterNameText.text = monsterData.Name;
 		monsterLevelText.text = $"Lv:<color=yellow>{monsterData.level}</color>";
@@ -37,6 +37,6 @@ public class MonsterSelectUI : FactoryInstance
 	}
 	public override void ResetInstance()
 	{
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 	}
 }

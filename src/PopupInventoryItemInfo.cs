@@ -111,7 +111,7 @@ public class PopupInventoryItemInfo : sPopup
 		itemIcon.sprite = template.GetItemIconAtGrade(grade);
 		this.data = data;
 		// Stackable items cannot be equipped.
-		buttonUse.SetActive(value: false);
+		buttonUse.SetActive(false);
 		UpdateLockUI();
 	}
 
@@ -190,7 +190,7 @@ public class PopupInventoryItemInfo : sPopup
 		itemDescription.text = statBuilder.ToString();
 		itemIcon.sprite = template.GetItemIconAtGrade(iGrade);
 		this.data = data;
-		buttonUse.SetActive(value: true);
+		buttonUse.SetActive(true);
 		UpdateLockUI();
 	}
 

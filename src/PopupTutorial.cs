@@ -38,7 +38,7 @@ public class PopupTutorial : sPopup
 		{
 			if (tutorialUnit.gameObject.activeSelf)
 			{
-				tutorialUnit.gameObject.SetActive(value: false);
+				tutorialUnit.gameObject.SetActive(false);
 			}
 		}
 	}

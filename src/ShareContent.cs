@@ -127,7 +127,7 @@ public class ShareContent : MonoBehaviour
 	/// </summary>
 	public void SetActive(bool active)
 	{
-		base.gameObject.SetActive(active);
+		gameObject.SetActive(active);
 		foreach (GameObject content in activeContents)
 		{
 			content.SetActive(active);
