@@ -39,7 +39,7 @@ public class PopupCombatLeaderboard : sPopup
     {
         Debug.Log( "On Upload Hero Data " + code );
 
-        // Only code 1007 is treated as a successful upload; every other code closes the popup and
+        // Only EXECUTE_SUCCESS is treated as a successful upload; every other code closes the popup and
         // shows the failure dialog.
         if ( code == ConnectAPI.Code.EXECUTE_SUCCESS )
         {

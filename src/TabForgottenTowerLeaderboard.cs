@@ -56,7 +56,7 @@ public class TabForgottenTowerLeaderboard : sTab
 
     private void OnGetTop10MMRCallback(int code)
     {
-        // Only code 1007 is handled as success; any other code shows the retry message.
+        // Only EXECUTE_SUCCESS is handled as success; any other code shows the retry message.
         if (code == ConnectAPI.Code.EXECUTE_SUCCESS)
         {
             MMRRankAPI.MMREle[] lb = NetworkSystem.UserData.rankData.datas;

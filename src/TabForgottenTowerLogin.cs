@@ -138,7 +138,7 @@ public class TabForgottenTowerLogin : sTab
     }
 
     /// <summary>
-    /// 1005 means login succeeded; the loading popup stays open through the battle data request and
+    /// LOGIN_SUCCESS means login succeeded; the loading popup stays open through the battle data request and
     /// is closed by that callback.
     /// </summary>
     private void OnLoginCallback(int result)
@@ -157,7 +157,7 @@ public class TabForgottenTowerLogin : sTab
     }
 
     /// <summary>
-    /// 1007 means the data arrived. The loading popup is closed on both branches, but on failure
+    /// EXECUTE_SUCCESS means the data arrived. The loading popup is closed on both branches, but on failure
     /// the login and register buttons stay disabled.
     /// </summary>
     private void OnRetrieveUserBattleDataCallback(int result)
@@ -237,8 +237,8 @@ public class TabForgottenTowerLogin : sTab
     }
 
     /// <summary>
-    /// 1002 means the user exists, 1003 success, 1001 and -1 a connection error; any other code
-    /// leaves the log text unchanged.
+    /// REGISTER_USER_EXIST means the user exists, REGISTER_SUCCESS success, CONNECT_DB_FAILED and
+    /// CONNECTION_ERROR a connection error; any other code leaves the log text unchanged.
     /// </summary>
     private void OnRegisterNewUserCallback(int code)
     {
@@ -270,7 +270,7 @@ public class TabForgottenTowerLogin : sTab
     private void OnUploadDataCallback(int code)
     {
         UISystem.ClosePopup<PopupLoading>();
-        // 1007 counts as success, the same code the battle data request uses.
+        // EXECUTE_SUCCESS counts as success, the same code the battle data request uses.
         if (code == ConnectAPI.Code.EXECUTE_SUCCESS)
         {
             UISystem.ShowPopup<PopupDialog>().ShowMessageDialog("Upload", "Upload data success");
